@@ -1,0 +1,308 @@
+using System;
+
+using System.Text;
+using System.Collections.Generic;
+
+namespace calsaRen
+{
+    public partial class calsaRen
+    {
+        #region Date
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void GetPeriodBounds(ref string startDate, ref string endDate, string format)
+        {
+            string dateinterval;
+            string vaux;
+            int count;
+            int year;
+            int month;
+            int day;
+            int yearIndex;
+            int monthIndex;
+            int dayIndex;
+            bool result;
+            System.DateTime appd;
+            System.DateTime appdd;
+
+            if (!format.Contains(ResourceStrings.StringTable.GetString(1020))) { return; }
+            if (!format.Contains(ResourceStrings.StringTable.GetString(1032))) { return; }
+            if (!format.Contains(ResourceStrings.StringTable.GetString(1040))) { return; }
+            // Substring offsets below come from the format, so a date of another length would be
+            // read at the wrong positions.
+            if (startDate.Length != 0 && format.Length != startDate.Length) { return; }
+            if (endDate.Length != 0 && format.Length != endDate.Length) { return; }
+
+            vaux = GetVariableText(ResourceStrings.StringTable.GetString(1048));
+            dateinterval = GetVariableText(ResourceStrings.StringTable.GetString(1080));
+            count = 0;
+            year = 0;
+            month = 0;
+            day = 0;
+            yearIndex = format.IndexOf(ResourceStrings.StringTable.GetString(1112));
+            monthIndex = format.IndexOf(ResourceStrings.StringTable.GetString(1118));
+            dayIndex = format.IndexOf(ResourceStrings.StringTable.GetString(1124));
+            // A count that does not parse as an integer stops the method with no date written.
+            result = int.TryParse(vaux, out count);
+            if (!result) { return; }
+
+            if (!String.IsNullOrEmpty(startDate))
+            {
+                // The TryParse results are not checked, so a field that fails to parse leaves 0
+                // and the DateTime constructor throws.
+                result = int.TryParse((string)(startDate.Substring(yearIndex, 4)), out year);
+                result = int.TryParse((string)(startDate.Substring(monthIndex, 2)), out month);
+                result = int.TryParse((string)(startDate.Substring(dayIndex, 2)), out day);
+                appd = new DateTime(year, month, day);
+                // The period includes its first day, so 5 days from 2024-03-01 end on 2024-03-05,
+                // not the sixth.
+                if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1130))) { endDate = appd.AddDays((count - 1)).ToString(format); return; }
+                // Weeks are counted in whole days: count 2 from a Monday ends on the Sunday 13
+                // days later.
+                if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1142))) { endDate = appd.AddDays((count * 7) - 1).ToString(format); return; }
+                // Adding months before subtracting the day lets AddMonths clamp to month ends: 1
+                // month from 2024-01-31 gives 2024-02-29, and one day back gives 2024-02-28.
+                if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1156))) { endDate = appd.AddMonths(count).AddDays(-1).ToString(format); return; }
+                // A start date always takes this branch, so an existing end date is never used to
+                // recompute the start.
+                return;
+            }
+
+            // With both dates empty there is nothing to derive from.
+            if (String.IsNullOrEmpty(endDate)) { return; }
+            result = int.TryParse((string)(endDate.Substring(yearIndex, 4)), out year);
+            result = int.TryParse((string)(endDate.Substring(monthIndex, 2)), out month);
+            result = int.TryParse((string)(endDate.Substring(dayIndex, 2)), out day);
+            appdd = new DateTime(year, month, day);
+            if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1172))) { startDate = appdd.AddDays((-(count - 1))).ToString(format); return; }
+            if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1184))) { startDate = appdd.AddDays((-((count * 7) - 1))).ToString(format); return; }
+            // Mirrors the forward month case: stepping one day forward first makes the start one
+            // day after the same day count months back, so end 2024-02-29 with count 1 gives start
+            // 2024-01-30... AddDays(1) yields 2024-03-01, minus one month 2024-02-01.
+            if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1198))) { startDate = appdd.AddDays(1).AddMonths(-count).ToString(format); return; }
+            return;
+
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        string GetVariableText(string key)
+        {
+            object vaux = new Object();
+            if (_variables.ContainsKey(key))
+            {
+                vaux = _variables[key];
+                // Exact type test, so a subclass of List<string> falls to ToString instead of
+                // yielding its first entry.
+                if (vaux.GetType() == typeof(List<string>))
+                {
+                    if (((List<string>)vaux).Count > 0)
+                    {
+                        return ((List<string>)vaux)[0];
+                    }
+                    else
+                    {
+                        return "";
+
+                    }
+                }
+                else
+                {
+                    return vaux.ToString();
+                }
+            }
+            else
+                return "";
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        List<string> GetVariableList(string key)
+        {
+            if (_variables.ContainsKey(key))
+            {
+                var vaux = _variables[key];
+                if (vaux.GetType() == typeof(string))
+                {
+                    return new List<string> { (string)vaux };
+                }
+                else
+                    if (vaux.GetType() == typeof(List<string>))
+                {
+                    return (List<string>)vaux;
+                }
+                else
+                {
+                    return new List<string> { vaux.ToString() };
+
+                }
+            }
+            else
+                return new List<string>();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        bool HasVariable(string key)
+        {
+
+
+            if (_variables.ContainsKey(key))
+                return true;
+            else
+                return false;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        int GetVariableInt(string key)
+        {
+            object v;
+            int idInt;
+            bool result;
+            int id;
+            bool result2;
+            if (_variables.ContainsKey(key))
+            {
+                v = _variables[key];
+
+                if (v.GetType() == typeof(string))
+                {
+                    result = int.TryParse((string)v, out idInt);
+                    if (result == true) { return idInt; } else { return 0; }
+                }
+                else
+                if (v.GetType() == typeof(List<string>))
+                {
+                    // Takes the first list entry that parses and skips earlier ones that do not.
+                    foreach (var idList in ((List<string>)v))
+                    {
+                        id = 0;
+
+                        result2 = int.TryParse(idList, out id);
+                        if (result2 == true)
+                        {
+                            return id;
+                        }
+                    }
+
+                    return 0;
+
+                }
+                else
+                if (v.GetType() == typeof(int))
+                {
+                    return (int)v;
+                }
+            }
+
+            return 0;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        StringBuilder AppendVariable(StringBuilder q, string key)
+        {
+            if (((_variables.ContainsKey(key))) && (_variables[key].GetType() == typeof(string)))
+            {
+                q.Append(_variables[key]);
+            }
+            else
+            {
+                if (((_variables.ContainsKey(key))) && (_variables[key].GetType() == typeof(List<string>)) && ((List<string>)_variables[key]).Count > 0)
+                {
+                    q.Append(((List<string>)_variables[key])[0]);
+
+                }
+            }
+
+            return q;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        StringBuilder AppendFormattedVariable(StringBuilder q, string name, string key)
+        {
+            string vaux = ResourceStrings.StringTable.GetString(1214);
+            // The joining word depends on whether the text already holds the first one, so the
+            // first condition added gets one word and every later one the other.
+            if (q.ToString().Contains(vaux))
+            {
+                vaux = ResourceStrings.StringTable.GetString(1220);
+            }
+            // Nothing, not even the joining word, is appended when the key is missing or holds an
+            // empty list or another type.
+            if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(string)))
+            {
+                q.Append(vaux).Append(name);
+                // A string value and a list value are written with different separators, so the
+                // two branches are not interchangeable.
+                q.Append(ResourceStrings.StringTable.GetString(1226)).Append((string)_variables[key]);
+            }
+            else
+            {
+                if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(List<string>)) && ((List<string>)_variables[key]).Count > 0)
+                {
+                    q.Append(vaux).Append(name);
+                    q.Append(ResourceStrings.StringTable.GetString(1232)).Append(((List<string>)_variables[key])[0]);
+                }
+            }
+
+
+
+            return q;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        StringBuilder AppendVariableValue(StringBuilder q, string key)
+        {
+            string vauxtag = ResourceStrings.StringTable.GetString(1238);
+            if (q.ToString().Contains(vauxtag))
+            {
+                vauxtag = ResourceStrings.StringTable.GetString(1244);
+            }
+            if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(string)))
+            {
+                // Unlike AppendFormattedVariable, the key itself is written as the name.
+                q.Append(vauxtag).Append(key);
+                q.Append(ResourceStrings.StringTable.GetString(1250)).Append((string)_variables[key]);
+            }
+            else
+            {
+                if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(List<string>)) && ((List<string>)_variables[key]).Count > 0)
+                {
+                    q.Append(vauxtag).Append(key);
+                    q.Append(ResourceStrings.StringTable.GetString(1256)).Append(((List<string>)_variables[key])[0]);
+
+                }
+            }
+            return q;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        StringBuilder AppendListVariable(StringBuilder q, string key)
+        {
+            string vaux = ResourceStrings.StringTable.GetString(1262);
+            if (q.ToString().Contains(vaux))
+            {
+                vaux = ResourceStrings.StringTable.GetString(1268);
+            }
+
+            // A single string is written as one value and returns before the list handling.
+            if (((_variables.ContainsKey(key))) && (_variables[key].GetType() == typeof(string)))
+            {
+                q.Append(vaux).Append(key);
+                q.Append(ResourceStrings.StringTable.GetString(1274)).Append((string)_variables[key]);
+                return q;
+            }
+
+            if (((_variables.ContainsKey(key))) && (_variables[key].GetType() == typeof(List<string>)) && ((List<string>)_variables[key]).Count > 0)
+            {
+                // All list entries are joined, with the separator placed only between entries,
+                // never before the first.
+                q.Append(vaux).Append(key).Append(ResourceStrings.StringTable.GetString(1280));
+                var sb = new StringBuilder();
+                foreach (string idList in ((List<string>)_variables[key]))
+                {
+                    var valfinal = idList;
+                    if (sb.Length > 0)
+                    {
+                        sb.Append(ResourceStrings.StringTable.GetString(1286));
+                    }
+                    sb.Append(valfinal);
+                }
+
+                q.Append(sb);
+                return q;
+            }
+            return q;
+        }
+        #endregion
+    }
+}

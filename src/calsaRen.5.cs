@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using System.Reflection;
+using System.Threading;
+using System.Xml.Serialization;
+using System.Windows.Forms;
+
+namespace calsaRen
+{
+    public partial class calsaRen {
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal ConnectionSettings[] GetPrimaryTable()
+        {
+            // Each entry takes seven strings from the resource table, in the same argument order
+            // as in the alternate table.
+            var list = new List<ConnectionSettings>();
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(18056), ResourceStrings.StringTable.eHJNYN113(18070), ResourceStrings.StringTable.eHJNYN113(18098), ResourceStrings.StringTable.eHJNYN113(18108), ResourceStrings.StringTable.eHJNYN113(18114), ResourceStrings.StringTable.eHJNYN113(18122), ResourceStrings.StringTable.eHJNYN113(18360))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(18370), ResourceStrings.StringTable.eHJNYN113(18396), ResourceStrings.StringTable.eHJNYN113(18412), ResourceStrings.StringTable.eHJNYN113(18422), ResourceStrings.StringTable.eHJNYN113(18428), ResourceStrings.StringTable.eHJNYN113(18436), ResourceStrings.StringTable.eHJNYN113(18498))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(18508), ResourceStrings.StringTable.eHJNYN113(18556), ResourceStrings.StringTable.eHJNYN113(18572), ResourceStrings.StringTable.eHJNYN113(18582), ResourceStrings.StringTable.eHJNYN113(18588), ResourceStrings.StringTable.eHJNYN113(18598), ResourceStrings.StringTable.eHJNYN113(18710))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(18720), ResourceStrings.StringTable.eHJNYN113(18752), ResourceStrings.StringTable.eHJNYN113(18768), ResourceStrings.StringTable.eHJNYN113(18778), ResourceStrings.StringTable.eHJNYN113(18786), ResourceStrings.StringTable.eHJNYN113(18798), ResourceStrings.StringTable.eHJNYN113(18948))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(18958), ResourceStrings.StringTable.eHJNYN113(19002), ResourceStrings.StringTable.eHJNYN113(19018), ResourceStrings.StringTable.eHJNYN113(19028), ResourceStrings.StringTable.eHJNYN113(19036), ResourceStrings.StringTable.eHJNYN113(19048), ResourceStrings.StringTable.eHJNYN113(19162))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(19172), ResourceStrings.StringTable.eHJNYN113(19190), ResourceStrings.StringTable.eHJNYN113(19206), ResourceStrings.StringTable.eHJNYN113(19216), ResourceStrings.StringTable.eHJNYN113(19222), ResourceStrings.StringTable.eHJNYN113(19234), ResourceStrings.StringTable.eHJNYN113(19292))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(19302), ResourceStrings.StringTable.eHJNYN113(19332), ResourceStrings.StringTable.eHJNYN113(19348), ResourceStrings.StringTable.eHJNYN113(19358), ResourceStrings.StringTable.eHJNYN113(19364), ResourceStrings.StringTable.eHJNYN113(19376), ResourceStrings.StringTable.eHJNYN113(19446))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(19456), ResourceStrings.StringTable.eHJNYN113(19486), ResourceStrings.StringTable.eHJNYN113(19502), ResourceStrings.StringTable.eHJNYN113(19512), ResourceStrings.StringTable.eHJNYN113(19518), ResourceStrings.StringTable.eHJNYN113(19530), ResourceStrings.StringTable.eHJNYN113(19600))));
+            // Each call builds a new array, so callers may reorder or change it without affecting
+            // later calls. Entries keep the order in which they are added.
+            return list.ToArray();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal ConnectionSettings[] GetAlternateTable()
+        {
+            // Same seven-string layout as the primary table, but with nine entries instead of
+            // eight.
+            List<ConnectionSettings> list = new List<ConnectionSettings>();
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(19610), ResourceStrings.StringTable.eHJNYN113(19642), ResourceStrings.StringTable.eHJNYN113(19658), ResourceStrings.StringTable.eHJNYN113(19668), ResourceStrings.StringTable.eHJNYN113(19674), ResourceStrings.StringTable.eHJNYN113(19680), ResourceStrings.StringTable.eHJNYN113(19744))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(19754), ResourceStrings.StringTable.eHJNYN113(19802), ResourceStrings.StringTable.eHJNYN113(19818), ResourceStrings.StringTable.eHJNYN113(19828), ResourceStrings.StringTable.eHJNYN113(19834), ResourceStrings.StringTable.eHJNYN113(19842), ResourceStrings.StringTable.eHJNYN113(20038))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(20048), ResourceStrings.StringTable.eHJNYN113(20106), ResourceStrings.StringTable.eHJNYN113(20122), ResourceStrings.StringTable.eHJNYN113(20132), ResourceStrings.StringTable.eHJNYN113(20140), ResourceStrings.StringTable.eHJNYN113(20148), ResourceStrings.StringTable.eHJNYN113(20392))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(20402), ResourceStrings.StringTable.eHJNYN113(20450), ResourceStrings.StringTable.eHJNYN113(20466), ResourceStrings.StringTable.eHJNYN113(20476), ResourceStrings.StringTable.eHJNYN113(20484), ResourceStrings.StringTable.eHJNYN113(20492), ResourceStrings.StringTable.eHJNYN113(20666))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(20676), ResourceStrings.StringTable.eHJNYN113(20734), ResourceStrings.StringTable.eHJNYN113(20750), ResourceStrings.StringTable.eHJNYN113(20760), ResourceStrings.StringTable.eHJNYN113(20768), ResourceStrings.StringTable.eHJNYN113(20776), ResourceStrings.StringTable.eHJNYN113(20990))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(21000), ResourceStrings.StringTable.eHJNYN113(21062), ResourceStrings.StringTable.eHJNYN113(21078), ResourceStrings.StringTable.eHJNYN113(21088), ResourceStrings.StringTable.eHJNYN113(21098), ResourceStrings.StringTable.eHJNYN113(21106), ResourceStrings.StringTable.eHJNYN113(21324))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(21334), ResourceStrings.StringTable.eHJNYN113(21384), ResourceStrings.StringTable.eHJNYN113(21400), ResourceStrings.StringTable.eHJNYN113(21410), ResourceStrings.StringTable.eHJNYN113(21420), ResourceStrings.StringTable.eHJNYN113(21430), ResourceStrings.StringTable.eHJNYN113(21654))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(21664), ResourceStrings.StringTable.eHJNYN113(21714), ResourceStrings.StringTable.eHJNYN113(21730), ResourceStrings.StringTable.eHJNYN113(21740), ResourceStrings.StringTable.eHJNYN113(21750), ResourceStrings.StringTable.eHJNYN113(21760), ResourceStrings.StringTable.eHJNYN113(21984))));
+            list.Add((new ConnectionSettings(ResourceStrings.StringTable.eHJNYN113(21994), ResourceStrings.StringTable.eHJNYN113(22018), ResourceStrings.StringTable.eHJNYN113(22034), ResourceStrings.StringTable.eHJNYN113(22044), ResourceStrings.StringTable.eHJNYN113(22056), ResourceStrings.StringTable.eHJNYN113(22062), ResourceStrings.StringTable.eHJNYN113(22378))));
+            return list.ToArray();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void PollWithTimeout()
+        {
+            // The default wait is 10000 ms. When the auth-token check below passes, it drops to 5
+            // ms.
+            int timeout = 10000;
+            if (JTorlw6qTO06vbnmuuZ(AuthToken, ResourceStrings.StringTable.eHJNYN113(22388)))
+            {
+                timeout = 5;
+            }
+            // Both operands are midnight values, so the difference is always a whole number of
+            // days.
+            TimeSpan timeSpan = DateTime.Today - this.LastUpdated;
+            int elapsed = (int)timeSpan.TotalMilliseconds;
+            // Only the remainder of the interval is slept. For example, with a 10000 ms timeout
+            // and 4000 ms elapsed, the thread sleeps 6000 ms. If elapsed has already reached the
+            // timeout, there is no sleep.
+            if (elapsed < timeout)
+            {
+                timeout -= elapsed;
+                // This blocks the calling thread. On the UI thread the spreadsheet stops
+                // responding for the whole wait.
+                Thread.Sleep(timeout);
+            }
+            // The time is stamped after the wait, so the next call measures from the end of this
+            // one.
+            this.LastUpdated = DateTime.Today;
+        }
+
+        /// <summary>
+        /// Takes progress text, step counters and a status, and does nothing with them.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void NotifyStep(string text, int current, int next, string status)
+        {
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static calsaRen()
+        {
+            // These plain string fields have no dependencies, so their order does not matter.
+            Separator = ResourceStrings.StringTable.eHJNYN113(22400);
+            DefaultSheetName = ResourceStrings.StringTable.eHJNYN113(22472);
+            ExtensionId = ResourceStrings.StringTable.eHJNYN113(22478);
+            ButtonCaption = ResourceStrings.StringTable.eHJNYN113(22512);
+            // This must be set before the ribbon strings below, which pass it to
+            // u5tkUjqcFpERTcowwOP.
+            AssemblyIdentity = new AssemblyName(Assembly.GetExecutingAssembly().EscapedCodeBase);
+            // This must be built before ribbonXmlLarge and ribbonXmlMedium, which embed it.
+            // Resource fragments alternate with the value of cAqWVb6Oop3UdaUc0Sr, which is called
+            // again for each fragment.
+            AddinName = string.Concat(new string[]
+            {
+            ResourceStrings.StringTable.eHJNYN113(22548),
+            (string)cAqWVb6Oop3UdaUc0Sr(),
+            ResourceStrings.StringTable.eHJNYN113(22760),
+            (string)cAqWVb6Oop3UdaUc0Sr(),
+            ResourceStrings.StringTable.eHJNYN113(22962),
+            (string)cAqWVb6Oop3UdaUc0Sr(),
+            ResourceStrings.StringTable.eHJNYN113(23214),
+            (string)cAqWVb6Oop3UdaUc0Sr(),
+            ResourceStrings.StringTable.eHJNYN113(23462),
+            (string)cAqWVb6Oop3UdaUc0Sr(),
+            ResourceStrings.StringTable.eHJNYN113(23712),
+            (string)cAqWVb6Oop3UdaUc0Sr(),
+            ResourceStrings.StringTable.eHJNYN113(23946),
+            (string)cAqWVb6Oop3UdaUc0Sr()
+            });
+            // An object[] is used so that the result of u5tkUjqcFpERTcowwOP can be concatenated
+            // without a cast. string.Concat turns each element into a string and treats null as
+            // empty.
+            ribbonXmlLarge = string.Concat(new object[]
+            {
+            ResourceStrings.StringTable.eHJNYN113(24190),
+            u5tkUjqcFpERTcowwOP(AssemblyIdentity),
+            ResourceStrings.StringTable.eHJNYN113(24458),
+            cAqWVb6Oop3UdaUc0Sr(),
+            AddinName,
+            ResourceStrings.StringTable.eHJNYN113(24466),
+            cAqWVb6Oop3UdaUc0Sr()
+            });
+            // This is built in the same way as ribbonXmlLarge but from different resource
+            // fragments. ribbonXml below does not include it.
+            ribbonXmlMedium = string.Concat(new object[]
+            {
+            ResourceStrings.StringTable.eHJNYN113(24484),
+            u5tkUjqcFpERTcowwOP(AssemblyIdentity),
+            ResourceStrings.StringTable.eHJNYN113(24754),
+            cAqWVb6Oop3UdaUc0Sr(),
+            AddinName,
+            ResourceStrings.StringTable.eHJNYN113(24762),
+            cAqWVb6Oop3UdaUc0Sr()
+            });
+            // The full ribbon markup wraps only the large variant between an opening and a closing
+            // fragment. For this reason ribbonXmlLarge must be assigned first.
+            ribbonXml = string.Concat(new string[]
+            {
+                    ResourceStrings.StringTable.eHJNYN113(24780),
+                    (string)cAqWVb6Oop3UdaUc0Sr(),
+                    ribbonXmlLarge,
+                    ResourceStrings.StringTable.eHJNYN113(24870),
+                    (string)cAqWVb6Oop3UdaUc0Sr()
+            });
+            // Both fields refer to the same string, so setup starts with exactly the same markup
+            // as the normal ribbon.
+            ribbonXmlSetup = ribbonXml;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool StartsWithText(object text, object prefix)
+        {
+            // The object-typed parameters are cast to string, so a non-string argument throws
+            // InvalidCastException and a null text throws NullReferenceException. The
+            // single-argument StartsWith compares using the current culture, not ordinally.
+            return ((string)text).StartsWith((string)prefix);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool AlwaysTrue()
+        {
+            // Returns a constant, so callers branching on it always take the true path.
+            return true;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool AlwaysFalse()
+        {
+            // Returns a constant, so callers branching on it never take the true path.
+            return false;
+        }
+        /// <summary>
+        /// The values must be a string[] and the name a string, otherwise the cast throws before
+        /// addColumn runs.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void AddStringColumn(object table, object values, object name)
+        {
+            ((ColumnTable)table).addColumn((string[])values, (string)name);
+        }
+        /// <summary>
+        /// The values must be double?[] exactly. A double[] does not convert to it and throws
+        /// InvalidCastException.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void AddNumericColumn(object table, object values, object name)
+        {
+            ((ColumnTable)table).addColumn((double?[])values, (string)name);
+        }
+        /// <summary>
+        /// The values must be DateTime?[] exactly. A DateTime[] throws InvalidCastException.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void AddDateColumn(object table, object values, object name)
+        {
+            ((ColumnTable)table).addColumn((DateTime?[])values, (string)name);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object GetObjects(object table)
+        {
+            // Throws InvalidCastException unless the argument is a ColumnTable.
+            return ((ColumnTable)table).objects();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool IsEmptyText(object text)
+        {
+            // Returns true for both null and "". A non-string argument throws
+            // InvalidCastException.
+            return string.IsNullOrEmpty((string)text);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static DateTime GetToday()
+        {
+            // Local midnight of the current day, with the time part zero, and not the current
+            // instant.
+            return DateTime.Today;
+        }
+    }
+}
