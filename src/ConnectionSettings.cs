@@ -2,41 +2,41 @@ namespace calsaRen
 {
 	internal partial class ConnectionSettings
 	{
-		private string host;
+		private string title;
 
-		private string port;
+		private string dataType;
 
 		private string apiKey;
 
-		private string endpoint;
+		private string flag;
 
-		private string userName;
+		private string code;
 
 		private string password;
 
 		private string database;
 
-		internal string Host
+		internal string Title
 		{
 			get
 			{
-				return host;
+				return title;
 			}
 			set
 			{
-				host = value;
+				title = value;
 			}
 		}
 
-		internal string Port
+		internal string DataType
 		{
 			get
 			{
-				return port;
+				return dataType;
 			}
 			set
 			{
-				port = value;
+				dataType = value;
 			}
 		}
 
@@ -52,27 +52,27 @@ namespace calsaRen
 			}
 		}
 
-		internal string Endpoint
+		internal string Flag
 		{
 			get
 			{
-				return endpoint;
+				return flag;
 			}
 			set
 			{
-				endpoint = value;
+				flag = value;
 			}
 		}
 
-		internal string UserName
+		internal string Code
 		{
 			get
 			{
-				return userName;
+				return code;
 			}
 			set
 			{
-				userName = value;
+				code = value;
 			}
 		}
 
@@ -111,11 +111,11 @@ namespace calsaRen
 			// seven settings still null.
 			PrepareOutput();
 			ci4OHnqXNicBCSws0cA(this);
-			this.Host = host;
-			this.Port = port;
+			this.Title = host;
+			this.DataType = port;
 			this.ApiKey = apiKey;
-			this.Endpoint = endpoint;
-			this.UserName = userName;
+			this.Flag = endpoint;
+			this.Code = userName;
 			this.Password = password;
 			this.Database = database;
 		}
@@ -136,6 +136,13 @@ namespace calsaRen
 		internal static void InitializeStatics()
 		{
 			Bootstrap.AppStartup.kLjw4iIsCLsZtxc4lksN0j();
+		}
+
+		/// <summary>
+		/// Stands where the base constructor is called; object's constructor has nothing to do.
+		/// </summary>
+		internal static void ci4OHnqXNicBCSws0cA(object instance)
+		{
 		}
 	}
 }

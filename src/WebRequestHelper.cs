@@ -844,7 +844,7 @@ namespace calsaRen {
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal static string FindJsonValue(object key, object json) {
-			ExportContext context = new ExportContext();
+			JsonDecoder context = new JsonDecoder();
 			object[,] pairs = (object[,])JsonDecodeCall(context, json, "", key);
 			if (pairs != null && GetArrayLength(pairs, 0) == 2) {
 				for (int i = 0; i < GetArrayLength(pairs, 1); i++) {
@@ -1105,11 +1105,15 @@ namespace calsaRen {
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal static object JsonDecodeCall(object context, object json, object path, object key) {
-			return ((ExportContext)context).JsonDecode((string)json, (string)path, (string)key);
+			return ((JsonDecoder)context).JsonDecode((string)json, (string)path, (string)key);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal static int GetArrayLength(object array, int dimension) {
 			return ((System.Array)array).GetLength(dimension);
+		}
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		internal static object GetArrayElement(object array, int row, int column) {
+			return ((System.Array)array).GetValue(row, column);
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		internal static object ToUpperString(object text) {

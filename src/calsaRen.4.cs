@@ -263,11 +263,11 @@ namespace calsaRen
             return builder;
         }
         /// <summary>
-        /// Uses the same key for both arguments of AppendVariableValue.
+        /// Uses the same key for both arguments of AppendFormattedVariable.
         /// </summary>
         System.Text.StringBuilder AppendKey(System.Text.StringBuilder builder, string key)
         {
-            return AppendVariableValue(builder, key, key);
+            return AppendFormattedVariable(builder, key, key);
         }
     }
 }

@@ -57,23 +57,23 @@ namespace calsaRen
             {
                 timeout = 5;
             }
-            // Both operands are midnight values, so the difference is always a whole number of
-            // days.
-            TimeSpan timeSpan = DateTime.Today - this.LastUpdated;
-            int elapsed = (int)timeSpan.TotalMilliseconds;
+            // Elapsed stays a double until it is known to be below the timeout, since the time
+            // since DateTime.MinValue on the first call does not fit in an int.
+            TimeSpan timeSpan = DateTime.Now - this.LastUpdated;
+            double elapsed = timeSpan.TotalMilliseconds;
             // Only the remainder of the interval is slept. For example, with a 10000 ms timeout
             // and 4000 ms elapsed, the thread sleeps 6000 ms. If elapsed has already reached the
             // timeout, there is no sleep.
             if (elapsed < timeout)
             {
-                timeout -= elapsed;
+                timeout -= (int)elapsed;
                 // This blocks the calling thread. On the UI thread the spreadsheet stops
                 // responding for the whole wait.
                 Thread.Sleep(timeout);
             }
             // The time is stamped after the wait, so the next call measures from the end of this
             // one.
-            this.LastUpdated = DateTime.Today;
+            this.LastUpdated = DateTime.Now;
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace calsaRen
             ButtonCaption = ResourceStrings.StringTable.eHJNYN113(22512);
             // This must be set before the ribbon strings below, which pass it to
             // u5tkUjqcFpERTcowwOP.
-            AssemblyIdentity = new AssemblyName(Assembly.GetExecutingAssembly().EscapedCodeBase);
+            AssemblyIdentity = Assembly.GetExecutingAssembly().GetName();
             // This must be built before ribbonXmlLarge and ribbonXmlMedium, which embed it.
             // Resource fragments alternate with the value of cAqWVb6Oop3UdaUc0Sr, which is called
             // again for each fragment.
@@ -207,11 +207,152 @@ namespace calsaRen
             return ((ColumnTable)table).objects();
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool ContainsText(object text, object part)
+        {
+            return ((string)text).Contains((string)part);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static int GetRowCount(object table)
+        {
+            return ((ColumnTable)table).GetMaxRowCount();
+        }
+        /// <summary>
+        /// A new table with the first table's rows followed by the second's.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object MergeTables(object first, object second)
+        {
+            return ((ColumnTable)first).CopyTable((ColumnTable)second);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetProgressText(object form, object text)
+        {
+            ((ConnectorForm)form).pageLabel.Text = (string)text;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void SetCountText(object form, object text)
+        {
+            ((ConnectorForm)form).countLabel.Text = (string)text;
+        }
+        /// <summary>
+        /// A stored setting of the add-in, read from its appSettings; null when the key is missing.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string GetValueByKey(object key)
+        {
+            return (string)WebRequestHelper.GetValueByKey(System.Configuration.ConfigurationManager.AppSettings, key);
+        }
+        /// <summary>
+        /// The label of the first stored account, which is the first appSettings key, or "" when
+        /// nothing is stored.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string FirstQuotedValue()
+        {
+            var settings = System.Configuration.ConfigurationManager.AppSettings;
+            if (settings.Count == 0)
+                return "";
+            return settings.GetKey(0);
+        }
+        /// <summary>
+        /// Base64 of the HMAC-SHA1 of the text, keyed with the secret key; the caller URL-encodes it.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string ComputeSignature(object textToSign, object secretKey)
+        {
+            using (var hmac = new System.Security.Cryptography.HMACSHA1(System.Text.Encoding.UTF8.GetBytes((string)secretKey)))
+            {
+                return Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes((string)textToSign)));
+            }
+        }
+        /// <summary>
+        /// Sends a request with that method to the address in query and returns the reply's text.
+        /// Each "Name: value" line in headers becomes a header; post is not sent. On an error the
+        /// error reply's text is returned, or the exception's message when there is no reply.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string SendRequest(object method, object query, object post, object headers)
+        {
+            var request = WebRequestHelper.CreateWebRequest(query.ToString());
+            WebRequestHelper.SetMethod(request, method);
+            foreach (var header in headers.ToString().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                WebRequestHelper.AddHeader(WebRequestHelper.GetHeaders(request), header);
+            }
+            System.Net.WebResponse response;
+            try
+            {
+                response = (System.Net.WebResponse)WebRequestHelper.GetWebResponse(request);
+            }
+            catch (System.Net.WebException e)
+            {
+                response = (System.Net.WebResponse)WebRequestHelper.GetErrorResponse(e);
+                if (response == null)
+                    return (string)WebRequestHelper.GetExceptionMessage(e);
+            }
+            using (response)
+            using (var reader = new System.IO.StreamReader((System.IO.Stream)WebRequestHelper.OpenResponseStream(response)))
+            {
+                return (string)WebRequestHelper.ReadAllText(reader);
+            }
+        }
+        /// <summary>
+        /// A JSON array becomes an ArrayList with one Hashtable per element, from the decoder's
+        /// table whose row 0 names the columns; an element with no fields adds no row. Any other
+        /// text is returned as it is.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object ParseJson(object text)
+        {
+            if (!((string)text).TrimStart().StartsWith("["))
+                return text;
+            object[,] table = new JsonDecoder().JsonDecode((string)text, "");
+            var rows = new System.Collections.ArrayList();
+            for (int row = 1; row < table.GetLength(0); row++)
+            {
+                var fields = new System.Collections.Hashtable();
+                for (int column = 0; column < table.GetLength(1); column++)
+                {
+                    if (table[row, column] != null)
+                        fields[table[0, column]] = table[row, column];
+                }
+                if (fields.Count > 0)
+                    rows.Add(fields);
+            }
+            return rows;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static bool IsEmptyText(object text)
         {
             // Returns true for both null and "". A non-string argument throws
             // InvalidCastException.
             return string.IsNullOrEmpty((string)text);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool Mj4pQEWttNZVdBhDaC(object text, object tag, StringComparison comparison)
+        {
+            return string.Equals((string)text, (string)tag, comparison);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool pdvwrURMVja9ttfpkx(object text, object tag, StringComparison comparison)
+        {
+            return ((string)text).Equals((string)tag, comparison);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static bool JTorlw6qTO06vbnmuuZ(object a, object b)
+        {
+            return (string)a == (string)b;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object cAqWVb6Oop3UdaUc0Sr()
+        {
+            // The line break put between the fragments of the ribbon markup.
+            return Environment.NewLine;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static object u5tkUjqcFpERTcowwOP(object assemblyName)
+        {
+            return ((AssemblyName)assemblyName).Name;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static DateTime GetToday()

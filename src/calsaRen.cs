@@ -9,6 +9,18 @@ namespace calsaRen
     public partial class calsaRen
     {
         private const string Quote = "\"";
+
+        /// <summary>
+        /// The host creates the add-in through this constructor; the sheet tables and the
+        /// variable store start empty.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public calsaRen()
+        {
+            SheetColumns = new Dictionary<string, ColumnTable>();
+            variableStore = new Dictionary<string, object>();
+        }
+
         public Dictionary<string, object> _variables
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -314,6 +326,7 @@ namespace calsaRen
         internal string BaseUrl;
         internal string ApiKey;
         internal string AuthToken;
+        internal string Label;
         internal bool IsDirty;
         internal static string Separator;
         internal static string DefaultSheetName;
@@ -321,7 +334,7 @@ namespace calsaRen
         internal static string ExtensionId;
         internal static string ButtonCaption;
         private DateTime LastUpdated;
-        private ExportContext Context;
+        private JsonDecoder Context;
         private static AssemblyName AssemblyIdentity;
         private static string AddinName;
         public static string ribbonXmlLarge;

@@ -16,9 +16,9 @@ namespace calsaRen
         {
             var resultTable = new ColumnTable();
 
-            BuildTargets();
+            GetPrimaryTable();
             var alternateTable = GetAlternateTable();
-            var targets = BuildTargets();
+            var targets = GetPrimaryTable();
 
             foreach (var target in targets)
             {
@@ -36,9 +36,10 @@ namespace calsaRen
             ApiKey = GetValueByKey(Label + StringTable.Get(5256));
             AuthToken = GetValueByKey(Label + StringTable.Get(5280));
 
-            // Without a base URL or key no request is made and an empty table is returned.
+            // Without a base URL or key no request is made and an empty table is returned, packed
+            // like every other result.
             if (IsEmptyText(BaseUrl) || IsEmptyText(ApiKey))
-                return resultTable;
+                return (object[])GetObjects(resultTable);
 
             var targetUrl = GetVariableText(StringTable.Get(5308));
             var scope = GetVariableText(StringTable.Get(5318));
@@ -63,7 +64,7 @@ namespace calsaRen
 
             var queryBuilder = new StringBuilder();
             queryBuilder.Append(Separator).Append(StringTable.Get(5402));
-            queryBuilder.Append(UrlEncode(targetUrl));
+            queryBuilder.Append(WebRequestHelper.UrlEncode(targetUrl));
 
             var requestUrl = StringTable.Get(5432);
 
@@ -123,7 +124,7 @@ namespace calsaRen
             // The signed text is the base URL plus a fixed part plus the expiry, and it must match
             // the values placed in the query above.
             var stringToSign = string.Concat(BaseUrl, StringTable.Get(5624), expiresText);
-            var signature = UrlEncode(ComputeSignature(stringToSign, ApiKey));
+            var signature = WebRequestHelper.UrlEncode(ComputeSignature(stringToSign, ApiKey));
             queryBuilder.Append(signature);
 
             var progressForm = new ConnectorForm();
