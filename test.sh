@@ -4,15 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-missing=()
-for package in mono-devel libgdiplus xvfb xauth; do
-    dpkg -s "$package" >/dev/null 2>&1 || missing+=("$package")
-done
-if [ ${#missing[@]} -gt 0 ]; then
-    apt-get update
-    DEBIAN_FRONTEND=noninteractive apt-get install -y "${missing[@]}"
-fi
-
+bash install.sh
 dotnet build tests/calsaRen.Tests -c Release
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \

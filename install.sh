@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Installs what building and running under Mono needs, where it is missing: Debian's Mono,
+# libgdiplus, Xvfb with xauth, and Python for the service stand-in.
+set -euo pipefail
+missing=()
+for package in mono-devel libgdiplus xvfb xauth; do
+    dpkg -s "$package" >/dev/null 2>&1 || missing+=("$package")
+done
+command -v python3 >/dev/null || missing+=(python3)
+if [ ${#missing[@]} -gt 0 ]; then
+    apt-get update
+    DEBIAN_FRONTEND=noninteractive apt-get install -y "${missing[@]}"
+fi
