@@ -23,6 +23,7 @@ namespace calsaRen.Tests
         private readonly string[] codes;
         private readonly string[] titles;
         private Func<int, string> reply;
+        private int status = 200;
 
         public AnchorTextTests()
         {
@@ -66,6 +67,7 @@ namespace calsaRen.Tests
                     body = reply(addresses.Count - 1);
                 }
                 var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.StatusCode = status;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }
@@ -134,10 +136,13 @@ namespace calsaRen.Tests
         [Fact]
         public void ErrorRepliesBecomeErrorResults()
         {
+            // The service may send its error text with an error status.
             var error = StringTable.Get(5656) + " refused";
             reply = n => error;
+            status = 400;
             Assert.Equal(error, Cell(NewAddin("test", "0").RunFunctionAnchorText("")));
 
+            status = 200;
             reply = n => StringTable.Get(5656) + StringTable.Get(5662);
             Assert.Equal(StringTable.Get(5688), Cell(NewAddin("test", "0").RunFunctionAnchorText("")));
         }
