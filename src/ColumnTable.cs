@@ -1335,10 +1335,10 @@ namespace calsaRen
             {
                 string[] values = TextColumns[columnNumber];
                 returnArray = new DateTime?[values.Length];
-                bool parsed = false;
                 for (int row = 0; row < values.Length; row++)
                 {
                     string value = values[row];
+                    bool parsed = false;
                     DateTime date = DateTime.Today;
                     if (value != null)
                         parsed = DateTime.TryParseExact(value, format, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
@@ -1390,11 +1390,13 @@ namespace calsaRen
                     bool success = double.TryParse(value, out number);
                     if (!success)
                     {
-                        // keep only the digits and try again
+                        // keep only the digits, and a sign or decimal separator before a digit, and
+                        // try again
+                        string signs = NumberFormatInfo.CurrentInfo.NegativeSign + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
                         StringBuilder digits = new StringBuilder(value.Length);
                         for (int i = 0; i < value.Length; i++)
                         {
-                            if (char.IsDigit(value, i))
+                            if (char.IsDigit(value, i) || (signs.IndexOf(value[i]) >= 0 && i + 1 < value.Length && char.IsDigit(value, i + 1)))
                                 digits.Append(value[i]);
                         }
                         value = digits.ToString();
@@ -1450,11 +1452,13 @@ namespace calsaRen
                     bool success = double.TryParse(value, out number);
                     if (!success)
                     {
-                        // keep only the digits and try again
+                        // keep only the digits, and a sign or decimal separator before a digit, and
+                        // try again
+                        string signs = NumberFormatInfo.CurrentInfo.NegativeSign + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
                         StringBuilder digits = new StringBuilder(value.Length);
                         for (int i = 0; i < value.Length; i++)
                         {
-                            if (char.IsDigit(value, i))
+                            if (char.IsDigit(value, i) || (signs.IndexOf(value[i]) >= 0 && i + 1 < value.Length && char.IsDigit(value, i + 1)))
                                 digits.Append(value[i]);
                         }
                         value = digits.ToString();
@@ -1470,7 +1474,8 @@ namespace calsaRen
                 bool success = NumberColumns.TryGetValue(columnNumber, out returnArray);
                 if (!success)
                     return new double?[rowCount];
-                // The stored array is returned and changed in place, not copied.
+                // A copy is divided, so the stored numbers stay as they are.
+                returnArray = (double?[])returnArray.Clone();
                 for (int row = 0; row < returnArray.Length; row++)
                 {
                     double? value = returnArray[row];
@@ -1612,6 +1617,36 @@ namespace calsaRen
             return new string[rowCount];
         }
 
+        /// <summary>
+        /// Lengthens every column by count empty cells after the rows already held and returns
+        /// the index of the first new row.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private int AddEmptyRows(int count)
+        {
+            int firstRow = rowCount;
+            rowCount += count;
+            foreach (int column in TextColumns.Keys.ToList())
+            {
+                string[] values = TextColumns[column];
+                Array.Resize(ref values, rowCount);
+                TextColumns[column] = values;
+            }
+            foreach (int column in NumberColumns.Keys.ToList())
+            {
+                double?[] values = NumberColumns[column];
+                Array.Resize(ref values, rowCount);
+                NumberColumns[column] = values;
+            }
+            foreach (int column in DateColumns.Keys.ToList())
+            {
+                DateTime?[] values = DateColumns[column];
+                Array.Resize(ref values, rowCount);
+                DateColumns[column] = values;
+            }
+            return firstRow;
+        }
+
         /// appends records written as bracketed, comma separated lines; the first one holds the column names
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal void AppendRecords(List<string> records)
@@ -1619,7 +1654,7 @@ namespace calsaRen
             if (records != null && records.Count > 0)
             {
                 var headers = new List<String>();
-                int rowIndex = 0;
+                int rowIndex = AddEmptyRows(records.Count - 1);
                 foreach (var record in records)
                 {
                     if (record.StartsWith(ResourceStrings.StringTable.eHJNYN113(25226)) && record.EndsWith(ResourceStrings.StringTable.eHJNYN113(25232)))
@@ -1645,12 +1680,12 @@ namespace calsaRen
                             {
                                 if (item.StartsWith(ResourceStrings.StringTable.eHJNYN113(25250)) && item.EndsWith(ResourceStrings.StringTable.eHJNYN113(25256)))
                                 {
-                                    // Columns that do not exist yet are created with one cell per
-                                    // record other than the heading record. A quoted item creates
+                                    // Columns that do not exist yet are created as long as the
+                                    // table, empty in the rows held before. A quoted item creates
                                     // a text column and an unquoted one a number column.
                                     if (column >= columnCount)
                                     {
-                                        var t_col = new string[records.Count - 1];
+                                        var t_col = new string[rowCount];
                                         if (headers.Count > column)
                                             addColumn(t_col, headers[column]);
                                         else
@@ -1665,21 +1700,25 @@ namespace calsaRen
                                 {
                                     if (column >= columnCount)
                                     {
-                                        var t_col = new double?[records.Count - 1];
+                                        var t_col = new double?[rowCount];
                                         if (headers.Count > column)
                                             addColumn(t_col, headers[column]);
                                         else
                                             addColumn(t_col, ResourceStrings.StringTable.eHJNYN113(25274) + ToColumnName(column));
                                     }
 
-                                    // Unparsable numbers stay null. An unquoted value in a text
-                                    // column is stored as text.
+                                    // Unparsable numbers and dates stay null. An unquoted value in
+                                    // a text column is stored as text.
                                     if (ColumnKinds[column] == 2)
                                     {
                                         double value;
                                         bool success = double.TryParse(item, out value);
                                         if (success)
                                             NumberColumns[column][rowIndex] = value;
+                                    }
+                                    else if (ColumnKinds[column] == 3)
+                                    {
+                                        DateColumns[column][rowIndex] = ToNullableDate(item);
                                     }
                                     else
                                     {
@@ -1741,21 +1780,23 @@ namespace calsaRen
                         // from cur_char on.
                         while (outsideQuotes
                             && is_delimiter < delimiterLength
+                            && cur_char + is_delimiter < line_length
                             && line_chars[cur_char + is_delimiter] == delimiterChars[is_delimiter])
                         {
                             is_delimiter++;
 
                             if (is_delimiter == delimiterLength)
                             {
-                                // A column first seen on a later line is padded with lineIndex - 1
-                                // nulls for the lines before it.
+                                // A column first seen on a later line is padded with a null for
+                                // each record before it, as many as the first column holds
+                                // besides this record's cell.
                                 while (columnIndex >= columnsCreated) // create new column(s)
                                 {
                                     returnValue.Add(new List<string>());
                                     columnsCreated++;
                                     if (afterFirstLine)
                                     {
-                                        for (int temp_i = 0; temp_i < lineIndex - 1; temp_i++)
+                                        for (int temp_i = 0; temp_i < returnValue[0].Count - 1; temp_i++)
                                             returnValue[columnIndex].Add(null);
                                     }
                                 }
@@ -1797,7 +1838,7 @@ namespace calsaRen
                                 columnsCreated++;
                                 if (afterFirstLine)
                                 {
-                                    for (int temp_i = 0; temp_i < lineIndex - 1; temp_i++)
+                                    for (int temp_i = 0; temp_i < returnValue[0].Count - 1; temp_i++)
                                         returnValue[columnIndex].Add(null);
                                 }
                             }
@@ -1821,8 +1862,9 @@ namespace calsaRen
                             }
                             else if (lineIndex + 1 < csv.Count)
                             {
-                                // the quoted cell goes on in the next line
-                                String nextLine = csv[lineIndex + 1];
+                                // the quoted cell goes on in the next line, which is taken up here
+                                // and not read again as a record of its own
+                                String nextLine = csv[++lineIndex];
                                 if (nextLine == null)
                                     nextLine = string.Empty;
                                 line = string.Concat(line, Environment.NewLine, nextLine);
@@ -1914,7 +1956,7 @@ namespace calsaRen
                             thisCellType = 1;
                             if (ToNullableDate(temp, dateFormat).HasValue)
                                 thisCellType = 3;
-                            else if (ToNullableDouble(temp, numberFormat).HasValue && temp[0] != '0')
+                            else if (IsPlainNumber(temp, numberFormat))
                                 thisCellType = 2;
 
                             if (thisCellType != 0)
@@ -2019,7 +2061,7 @@ namespace calsaRen
             if (csv != null && csv.Count > 0)
             {
                 var headers = new List<String>();
-                int rowIndex = 0;
+                int rowIndex = AddEmptyRows(csv.Count - 1);
                 foreach (var line in csv)
                 {
                     if (headers.Count == 0) // header == column names
@@ -2041,9 +2083,9 @@ namespace calsaRen
                             {
                                 if (column >= columnCount)
                                 {
-                                    // New columns are sized to the number of lines other than the
-                                    // heading line.
-                                    var t_col = new string[csv.Count - 1];
+                                    // New columns are as long as the table, empty in the rows held
+                                    // before.
+                                    var t_col = new string[rowCount];
                                     if (headers.Count > column)
                                         addColumn(t_col, headers[column]);
                                     else
@@ -2056,7 +2098,7 @@ namespace calsaRen
                             {
                                 if (column >= columnCount)
                                 {
-                                    var t_col = new double?[csv.Count - 1];
+                                    var t_col = new double?[rowCount];
                                     if (headers.Count > column)
                                         addColumn(t_col, headers[column]);
                                     else
@@ -2069,6 +2111,10 @@ namespace calsaRen
                                     bool success = double.TryParse(item, out value);
                                     if (success)
                                         NumberColumns[column][rowIndex] = value;
+                                }
+                                else if (ColumnKinds[column] == 3)
+                                {
+                                    DateColumns[column][rowIndex] = ToNullableDate(item);
                                 }
                                 else
                                 {
@@ -2133,7 +2179,7 @@ namespace calsaRen
 
                             // check the next n (length of delimiter) characters
                             int is_delimiter = 0;
-                            while (outsideQuotes && is_delimiter < delimiterLength && line_chars[cur_char + is_delimiter] == delimiterChars[is_delimiter])
+                            while (outsideQuotes && is_delimiter < delimiterLength && cur_char + is_delimiter < line_length && line_chars[cur_char + is_delimiter] == delimiterChars[is_delimiter])
                             {
                                 is_delimiter++;
                                 if (is_delimiter == delimiterLength)
@@ -2144,7 +2190,7 @@ namespace calsaRen
                                         columnsCreated++;
                                         if (afterFirstLine)
                                         {
-                                            for (int temp_i = 0; temp_i < lineIndex - 1; temp_i++)
+                                            for (int temp_i = 0; temp_i < lineIndex; temp_i++)
                                                 returnValue[columnIndex].Add(null);
                                         }
                                     }
@@ -2181,7 +2227,7 @@ namespace calsaRen
                                     columnsCreated++;
                                     if (afterFirstLine)
                                     {
-                                        for (int temp_i = 0; temp_i < lineIndex - 1; temp_i++)
+                                        for (int temp_i = 0; temp_i < lineIndex; temp_i++)
                                             returnValue[columnIndex].Add(null);
                                     }
                                 }
@@ -2202,9 +2248,11 @@ namespace calsaRen
                                 else
                                 {
                                     // the quoted cell goes on in the next line
+                                    // A file that ends inside the quoted cell ends the line, and
+                                    // that cell is dropped.
                                     var nextLine = reader.ReadLine();
                                     if (nextLine == null)
-                                        nextLine = string.Empty;
+                                        break;
 
                                     line = string.Concat(line, Environment.NewLine, nextLine);
                                     line_chars = line.ToCharArray();
