@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using calsaRen;
 using ResourceStrings;
 using Xunit;
@@ -14,28 +11,19 @@ namespace calsaRen.Tests
 {
     /// <summary>
     /// Drives RunFunctionAnchorText as the host does, against a link-data service that the test
-    /// runs itself on 127.0.0.1 and that answers each request with reply(request number).
+    /// runs itself on 127.0.0.1.
     /// </summary>
     public class AnchorTextTests : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
-        private readonly List<string> addresses = new List<string>();
+        private readonly TestService service = new TestService();
+        private readonly List<string> addresses;
         private readonly string[] codes;
         private readonly string[] titles;
-        private Func<int, string> reply;
-        private int status = 200;
 
         public AnchorTextTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var prefix = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(prefix);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-            AddIn.Separator = prefix;
+            addresses = service.Addresses;
+            AddIn.Separator = service.Prefix;
 
             var alternate = new AddIn().GetAlternateTable();
             codes = new[] { alternate[0].Code, alternate[1].Code };
@@ -44,33 +32,7 @@ namespace calsaRen.Tests
 
         public void Dispose()
         {
-            listener.Close();
-        }
-
-        private void Serve()
-        {
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return;
-                }
-                string body;
-                lock (addresses)
-                {
-                    addresses.Add(context.Request.RawUrl);
-                    body = reply(addresses.Count - 1);
-                }
-                var bytes = Encoding.UTF8.GetBytes(body);
-                context.Response.StatusCode = status;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
-            }
+            service.Dispose();
         }
 
         private string Rows(int from, int count)
@@ -105,7 +67,7 @@ namespace calsaRen.Tests
         [Fact]
         public void FetchesAllPagesIntoOneTable()
         {
-            reply = n => Rows(n * 50, n < 2 ? 50 : 20);
+            service.Reply = n => Rows(n * 50, n < 2 ? 50 : 20);
 
             var table = new ColumnTable(NewAddin("test", "0").RunFunctionAnchorText(""));
 
@@ -124,7 +86,7 @@ namespace calsaRen.Tests
         [Fact]
         public void NoStoredAccountGivesAnEmptyTableWithoutARequest()
         {
-            reply = n => Rows(0, 50);
+            service.Reply = n => Rows(0, 50);
 
             var result = NewAddin("nobody", "0").RunFunctionAnchorText("");
 
@@ -138,19 +100,19 @@ namespace calsaRen.Tests
         {
             // The service may send its error text with an error status.
             var error = StringTable.Get(5656) + " refused";
-            reply = n => error;
-            status = 400;
+            service.Reply = n => error;
+            service.Status = 400;
             Assert.Equal(error, Cell(NewAddin("test", "0").RunFunctionAnchorText("")));
 
-            status = 200;
-            reply = n => StringTable.Get(5656) + StringTable.Get(5662);
+            service.Status = 200;
+            service.Reply = n => StringTable.Get(5656) + StringTable.Get(5662);
             Assert.Equal(StringTable.Get(5688), Cell(NewAddin("test", "0").RunFunctionAnchorText("")));
         }
 
         [Fact]
         public void AddressIsSignedWithTheSecretKey()
         {
-            reply = n => Rows(0, 1);
+            service.Reply = n => Rows(0, 1);
 
             NewAddin("test", "0").RunFunctionAnchorText("");
 
@@ -169,7 +131,7 @@ namespace calsaRen.Tests
         [Fact]
         public void LimitOfFiftyOrFewerAsksForThatCountInOneRequest()
         {
-            reply = n => Rows(n * 50, 50);
+            service.Reply = n => Rows(n * 50, 50);
 
             var table = new ColumnTable(NewAddin("test", "50").RunFunctionAnchorText(""));
 
