@@ -27,10 +27,12 @@ namespace calsaRen {
 					System.Net.WebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
 					System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());
 					try {
-						// Peek returns -1 at end of stream, so reading stops once no characters
-						// remain. Each remaining line is added without its line terminator.
-						while (reader.Peek() >= 0) {
-							lines.Add(reader.ReadLine());
+						// Reads until ReadLine returns null. Peek is not used, since it returns -1
+						// whenever the data received so far is used up, before the stream ends.
+						// Each line is added without its line terminator.
+						string line;
+						while ((line = reader.ReadLine()) != null) {
+							lines.Add(line);
 						}
 					}
 					finally {
@@ -40,6 +42,9 @@ namespace calsaRen {
 					}
 				}
 				catch (System.Net.WebException ex) {
+					if (ex.Response != null) {
+						ex.Response.Close();
+					}
 					// On a transport or HTTP error, any lines already read are discarded. The
 					// result is a single line holding a prefix and the exception message.
 					lines = new List<string>() {
@@ -88,8 +93,9 @@ namespace calsaRen {
 					response = (System.Net.HttpWebResponse)request.GetResponse();
 					System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());
 					try {
-						while (reader.Peek() >= 0) {
-							lines.Add(reader.ReadLine());
+						string line;
+						while ((line = reader.ReadLine()) != null) {
+							lines.Add(line);
 						}
 					}
 					finally {
@@ -134,6 +140,9 @@ namespace calsaRen {
 						}
 					}
 					else {
+						if (ex.Response != null) {
+							ex.Response.Close();
+						}
 						// For errors whose message lacks the trigger text, the result is a single
 						// line holding a prefix and the exception message.
 						lines = new List<string>() {
@@ -171,6 +180,9 @@ namespace calsaRen {
 					}
 				}
 				catch (System.Net.WebException ex) {
+					if (GetErrorResponse(ex) != null) {
+						DisposeObject(GetErrorResponse(ex));
+					}
 					// On failure the returned string is a prefix plus the exception message, so
 					// callers cannot tell it apart from a body by type alone.
 					result = (string)ConcatStrings(ResourceStrings.StringTable.GetString(25896), GetExceptionMessage(ex));
@@ -239,6 +251,9 @@ namespace calsaRen {
 					}
 				}
 				catch (System.Net.WebException ex) {
+					if (GetErrorResponse(ex) != null) {
+						DisposeObject(GetErrorResponse(ex));
+					}
 					result = (string)ConcatStrings(ResourceStrings.StringTable.GetString(26074), GetExceptionMessage(ex));
 				}
 			}
@@ -278,8 +293,8 @@ namespace calsaRen {
 				System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());
 				try {
 					string line;
-					// Reads until ReadLine returns null. Unlike the Peek loops elsewhere, this
-					// checks for end of stream on the read itself.
+					// Reads until ReadLine returns null, which checks for end of stream on the
+					// read itself.
 					while ((line = reader.ReadLine()) != null) {
 						lines.Add(line);
 					}
@@ -291,6 +306,9 @@ namespace calsaRen {
 				}
 			}
 			catch (System.Net.WebException ex) {
+				if (ex.Response != null) {
+					ex.Response.Close();
+				}
 				// The error text is appended after any lines already read, instead of replacing
 				// them as FetchLines does.
 				lines.Add(ResourceStrings.StringTable.GetString(26224) + ex.Message);
@@ -380,10 +398,10 @@ namespace calsaRen {
 						// quote character flips it, so a doubled quote flips it twice and leaves
 						// it unchanged.
 						bool outsideQuotes = true;
-						// Keeps looping while the stream has data or the current line is
-						// non-empty. Together, these conditions let the last line be processed
-						// after the stream has been drained.
-						while (reader.Peek() >= 0 || !string.IsNullOrEmpty(line)) {
+						// Keeps looping until ReadLine has returned null, so the last line is
+						// processed too. Peek is not used, since it returns -1 whenever the data
+						// received so far is used up, before the stream ends.
+						while (line != null) {
 							for (int i = 0; i < length; i++) {
 								if (chars[i] == quote) {
 									outsideQuotes = !outsideQuotes;
@@ -402,11 +420,10 @@ namespace calsaRen {
 											columnCount++;
 											if (pastFirstLine) {
 												// On rows after the first, a newly created column is
-												// padded with lineIndex - 1 nulls. For example, a
-												// column that first appears on the row with
-												// lineIndex 3 gets 2 placeholder nulls before its
-												// first real cell.
-												for (int k = 0; k < lineIndex - 1; k++) {
+												// padded with lineIndex nulls. For example, a column
+												// that first appears on the row with lineIndex 3 gets
+												// 3 placeholder nulls, one for each row before it.
+												for (int k = 0; k < lineIndex; k++) {
 													columns[columnIndex].Add(null);
 												}
 											}
@@ -444,7 +461,7 @@ namespace calsaRen {
 										columns.Add(newColumn);
 										columnCount++;
 										if (pastFirstLine) {
-											for (int k = 0; k < lineIndex - 1; k++) {
+											for (int k = 0; k < lineIndex; k++) {
 												columns[columnIndex].Add(null);
 											}
 										}
@@ -453,10 +470,10 @@ namespace calsaRen {
 									// quoted with its closing quote at the end of the line.
 									// Otherwise the quoted field is still open.
 									if (fieldStart + 1 >= length || chars[fieldStart] != quote || (chars[fieldStart] == quote && chars[length - 1] == quote)) {
-										if (fieldStart + 1 >= length) {
-											// A field that starts at the last character or beyond
-											// is stored as null. This also covers a single
-											// trailing character.
+										if (fieldStart + 1 > length || (fieldStart + 1 == length && chars[fieldStart] == quote)) {
+											// An empty field after a trailing delimiter, or a lone
+											// quote, is stored as null. A single trailing character
+											// is stored as it is.
 											columns[columnIndex].Add(null);
 										}
 										else if (chars[fieldStart] != quote) {
@@ -518,6 +535,8 @@ namespace calsaRen {
 				if (errorResponse != null) {
 					statusCode = (int)errorResponse.StatusCode;
 					error = ResourceStrings.StringTable.GetString(27126) + GetStatusDescription(statusCode);
+					// The error reply is closed so that its connection is released.
+					errorResponse.Close();
 				}
 				else {
 					error = ResourceStrings.StringTable.GetString(27126) + ex.Message;
@@ -573,6 +592,8 @@ namespace calsaRen {
 					if (errorResponse != null) {
 						statusCode = (int)GetStatusCode(errorResponse);
 						result = (string)ConcatStrings(ResourceStrings.StringTable.GetString(27212), DescribeStatus(statusCode));
+						// The error reply is closed so that its connection is released.
+						DisposeObject(errorResponse);
 					}
 					else {
 						result = (string)ConcatStrings(ResourceStrings.StringTable.GetString(27212), GetExceptionMessage(ex));
@@ -611,6 +632,9 @@ namespace calsaRen {
 					}
 				}
 				catch (System.Net.WebException ex) {
+					if (GetErrorResponse(ex) != null) {
+						DisposeObject(GetErrorResponse(ex));
+					}
 					// The error text is wrapped between a fixed prefix and a fixed suffix around
 					// the exception message.
 					result = (string)ConcatThree(ResourceStrings.StringTable.GetString(27304), GetExceptionMessage(ex), ResourceStrings.StringTable.GetString(27328));
@@ -642,6 +666,9 @@ namespace calsaRen {
 					}
 				}
 				catch (System.Net.WebException ex) {
+					if (GetErrorResponse(ex) != null) {
+						DisposeObject(GetErrorResponse(ex));
+					}
 					result = (string)ConcatThree(ResourceStrings.StringTable.GetString(27414), GetExceptionMessage(ex), ResourceStrings.StringTable.GetString(27438));
 				}
 				return result;
@@ -665,6 +692,9 @@ namespace calsaRen {
 					}
 				}
 				catch (System.Net.WebException ex) {
+					if (GetErrorResponse(ex) != null) {
+						DisposeObject(GetErrorResponse(ex));
+					}
 					result = (string)ConcatStrings(ResourceStrings.StringTable.GetString(27496), GetExceptionMessage(ex));
 				}
 				return result;
@@ -700,6 +730,9 @@ namespace calsaRen {
 				}
 			}
 			catch (System.Net.WebException ex) {
+				if (GetErrorResponse(ex) != null) {
+					DisposeObject(GetErrorResponse(ex));
+				}
 				result = (string)ConcatThree(ResourceStrings.StringTable.GetString(27642), GetExceptionMessage(ex), ResourceStrings.StringTable.GetString(27666));
 			}
 			return result;
@@ -768,7 +801,14 @@ namespace calsaRen {
 				} else if (ch == '+') {
 					AppendChar(buffer, ' ', encoding);
 				} else {
-					AppendChar(buffer, ch, encoding);
+					// A literal character is encoded with encoding, so an accented letter gives
+					// its whole byte sequence and not one raw byte.
+					byte[] encoded = (byte[])EncodeChars(encoding, new char[] {
+						ch
+					});
+					for (int k = 0; k < encoded.Length; k++) {
+						AddItem(buffer, encoded[k]);
+					}
 				}
 			}
 			// The bytes are collected first and decoded together, so multi-byte UTF-8 sequences
