@@ -47,11 +47,12 @@ namespace calsaRen
 
             if (!String.IsNullOrEmpty(startDate))
             {
-                // The TryParse results are not checked, so a field that fails to parse leaves 0
-                // and the DateTime constructor throws.
+                // A field that does not parse, or a date that does not exist, stops the method
+                // with no date written.
                 result = int.TryParse((string)(startDate.Substring(yearIndex, 4)), out year);
-                result = int.TryParse((string)(startDate.Substring(monthIndex, 2)), out month);
-                result = int.TryParse((string)(startDate.Substring(dayIndex, 2)), out day);
+                result &= int.TryParse((string)(startDate.Substring(monthIndex, 2)), out month);
+                result &= int.TryParse((string)(startDate.Substring(dayIndex, 2)), out day);
+                if (!result || year < 1 || month < 1 || month > 12 || day < 1 || day > DateTime.DaysInMonth(year, month)) { return; }
                 appd = new DateTime(year, month, day);
                 // The period includes its first day, so 5 days from 2024-03-01 end on 2024-03-05,
                 // not the sixth.
@@ -70,8 +71,9 @@ namespace calsaRen
             // With both dates empty there is nothing to derive from.
             if (String.IsNullOrEmpty(endDate)) { return; }
             result = int.TryParse((string)(endDate.Substring(yearIndex, 4)), out year);
-            result = int.TryParse((string)(endDate.Substring(monthIndex, 2)), out month);
-            result = int.TryParse((string)(endDate.Substring(dayIndex, 2)), out day);
+            result &= int.TryParse((string)(endDate.Substring(monthIndex, 2)), out month);
+            result &= int.TryParse((string)(endDate.Substring(dayIndex, 2)), out day);
+            if (!result || year < 1 || month < 1 || month > 12 || day < 1 || day > DateTime.DaysInMonth(year, month)) { return; }
             appdd = new DateTime(year, month, day);
             if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1172))) { startDate = appdd.AddDays((-(count - 1))).ToString(format); return; }
             if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1184))) { startDate = appdd.AddDays((-((count * 7) - 1))).ToString(format); return; }

@@ -122,10 +122,10 @@ namespace calsaRen
                 {
                     for (int i = 0; i < rows.Count; i++)
                     {
-                        // The "," separator is written only while the row holds no comma yet.
-                        // After that, further key:value pairs are appended with no separator.
+                        // The "," separator is written only when the row already has content,
+                        // so the first key:value pair of a row has no leading comma.
                         string cm = ",";
-                        if (rows[i].ToString().Contains(cm))
+                        if (rows[i].Length == 0)
                         {
                             cm = "";
                         }
@@ -142,7 +142,7 @@ namespace calsaRen
                         for (int i = 0; i < rows.Count; i++)
                         {
                             string cm = ",";
-                            if (rows[i].ToString().Contains(cm))
+                            if (rows[i].Length == 0)
                             {
                                 cm = "";
                             }
@@ -153,14 +153,14 @@ namespace calsaRen
                     }
                     else if (rows.Count == 1)
                     {
-                        // This fans out like AppendToEach. The comma test reads rows[0] each time,
-                        // and since the new builders are separate copies, every copy gets the same
-                        // separator.
+                        // This fans out like AppendToEach. The separator test reads rows[0] each
+                        // time, and since the new builders are separate copies, every copy gets the
+                        // same separator.
                         List<StringBuilder> l = new List<StringBuilder>();
                         for (int i = 0; i < d.Count; i++)
                         {
                             string cm = ",";
-                            if (rows[0].ToString().Contains(cm))
+                            if (rows[0].Length == 0)
                             {
                                 cm = "";
                             }
@@ -181,7 +181,7 @@ namespace calsaRen
                             if (i < rows.Count)
                             {
                                 string cm = ",";
-                                if (rows[i].ToString().Contains(cm))
+                                if (rows[i].Length == 0)
                                 {
                                     cm = "";
                                 }
@@ -259,13 +259,13 @@ namespace calsaRen
                                 {
                                     rows[b].Append(",");
                                 }
-                                // The flag is written bare, without quotes, so the stored text
-                                // itself becomes the value.
-                                rows[b].Append("\"").Append(key).Append("\":").Append(d[b]);
+                                // The flag is written as the JSON literal true, whichever of the
+                                // two texts is stored.
+                                rows[b].Append("\"").Append(key).Append("\":true");
                             }
                             else
                             {
-                                rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(d[b]));
+                                rows.Add(new StringBuilder("\"").Append(key).Append("\":true"));
                             }
                         }
                     }
@@ -283,11 +283,11 @@ namespace calsaRen
                             {
                                 rows[0].Append(",");
                             }
-                            rows[0].Append("\"").Append(key).Append("\":").Append(d);
+                            rows[0].Append("\"").Append(key).Append("\":true");
                         }
                         else
                         {
-                            rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(d));
+                            rows.Add(new StringBuilder("\"").Append(key).Append("\":true"));
                         }
                     }
                 }
@@ -316,14 +316,14 @@ namespace calsaRen
                             {
                                 rows[i].Append(",");
                             }
-                            // The number is unquoted. It is written through
-                            // StringBuilder.Append(double), so its text form comes from the
-                            // double, not from the input.
-                            rows[i].Append("\"").Append(key).Append("\":").Append(jj);
+                            // The number is unquoted. It is written from the double with the
+                            // invariant culture, so its text form has a decimal point whatever
+                            // the input looked like.
+                            rows[i].Append("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(jj));
+                            rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                         }
                     }
                 }
@@ -340,11 +340,11 @@ namespace calsaRen
                         {
                             rows[0].Append(",");
                         }
-                        rows[0].Append("\"").Append(key).Append("\":").Append(jj);
+                        rows[0].Append("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(jj));
+                        rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                     }
                 }
             }
@@ -415,13 +415,13 @@ namespace calsaRen
                         {
                             rows[b].Append(",");
                         }
-                        // The value is quoted but not escaped. Its characters go into the fragment
-                        // exactly as stored.
-                        rows[b].Append("\"").Append(key).Append("\":\"").Append(d[b]).Append("\"");
+                        // The value is quoted and escaped, so quotes and backslashes in it do not
+                        // end the string.
+                        rows[b].Append("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d[b])).Append("\"");
                     }
                     else
                     {
-                        rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(d[b]).Append("\""));
+                        rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d[b])).Append("\""));
                     }
                 }
             }
@@ -434,11 +434,11 @@ namespace calsaRen
                     {
                         rows[0].Append(",");
                     }
-                    rows[0].Append("\"").Append(key).Append("\":\"").Append(d).Append("\"");
+                    rows[0].Append("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d)).Append("\"");
                 }
                 else
                 {
-                    rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(d).Append("\""));
+                    rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d)).Append("\""));
                 }
             }
             return rows;
@@ -452,13 +452,13 @@ namespace calsaRen
                 List<string> d = (List<string>)_variables[nameKey];
                 List<string> jj = (List<string>)_variables[valueKey];
                 // The loop runs over the name list, and each name d[b] is paired with the value at
-                // the same index jj[b].
+                // the same index jj[b]. Names past the end of the value list have no value.
                 for (int b = 0; b < d.Count; b++)
                 {
                     // A pair is written only when both the name and the value are non-empty. Here
                     // the stored name becomes the field name, unlike the other helpers, which use
                     // the key.
-                    if (!String.IsNullOrEmpty(d[b]) && !String.IsNullOrEmpty(jj[b]))
+                    if (b < jj.Count && !String.IsNullOrEmpty(d[b]) && !String.IsNullOrEmpty(jj[b]))
                     {
 
                     if (b < rows.Count)
@@ -467,11 +467,11 @@ namespace calsaRen
                         {
                             rows[b].Append(",");
                         }
-                        rows[b].Append("\"").Append(d[b]).Append("\":\"").Append(jj[b]).Append("\"");
+                        rows[b].Append("\"").Append(EscapeJsonText(d[b])).Append("\":\"").Append(EscapeJsonText(jj[b])).Append("\"");
                     }
                     else
                     {
-                        rows.Add(new StringBuilder("\"").Append(d[b]).Append("\":\"").Append(jj[b]).Append("\""));
+                        rows.Add(new StringBuilder("\"").Append(EscapeJsonText(d[b])).Append("\":\"").Append(EscapeJsonText(jj[b])).Append("\""));
                     }
                 }
                 }
@@ -489,11 +489,11 @@ namespace calsaRen
                     {
                         rows[0].Append(",");
                     }
-                    rows[0].Append("\"").Append(d).Append("\":\"").Append(jj).Append("\"");
+                    rows[0].Append("\"").Append(EscapeJsonText(d)).Append("\":\"").Append(EscapeJsonText(jj)).Append("\"");
                 }
                 else
                 {
-                    rows.Add(new StringBuilder("\"").Append(d).Append("\":\"").Append(jj).Append("\""));
+                    rows.Add(new StringBuilder("\"").Append(EscapeJsonText(d)).Append("\":\"").Append(EscapeJsonText(jj)).Append("\""));
                 }
                 }
             }
@@ -553,6 +553,30 @@ namespace calsaRen
             }
             return rows;
         }
+        /// <summary>
+        /// Escapes text for a JSON string: quotes and backslashes get a backslash, and control
+        /// characters are written as \u escapes. A null text gives "".
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private static string EscapeJsonText(string text)
+        {
+            StringBuilder escaped = new StringBuilder();
+            foreach (char c in text ?? "")
+            {
+                if (c == '"' || c == '\\')
+                {
+                    escaped.Append('\\').Append(c);
+                }
+                else if (c < ' ')
+                {
+                    escaped.Append("\\u").Append(((int)c).ToString("x4"));
+                }
+                else
+                {
+                    escaped.Append(c);
+                }
+            }
+            return escaped.ToString();
+        }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private StringBuilder AppendSection(StringBuilder json, string name, List<StringBuilder> rows)
         {
             // Sections after the first are separated by a comma, which is decided by whether json
@@ -566,7 +590,7 @@ namespace calsaRen
             {
                 json.Append("\"").Append(name).Append("\"").Append(":");
             }
-            json.Append("{");
+            json.Append("[");
             for (int i = 0; i < rows.Count; i++)
             {
                 if (i > 0)
@@ -574,10 +598,10 @@ namespace calsaRen
                     json.Append(',');
                 }
                 // Every row gets its own pair of braces here, whether or not it is empty. Rows are
-                // separated by commas inside the section's outer braces.
+                // separated by commas inside the section's array brackets.
                 json.Append('{').Append(rows[i]).Append('}');
             }
-            json.Append("}");
+            json.Append("]");
             return json;
         }
     }

@@ -75,9 +75,9 @@ namespace calsaRen
                     builder.Append(ResourceStrings.StringTable.eHJNYN113(2040));
                     builder.Append(key);
                     builder.Append("=");
-                    // The number is written back with the current culture too, so a decimal comma
-                    // here would be indistinguishable from the part separator.
-                    builder.Append(number);
+                    // The number is written back with the invariant culture, so a decimal comma
+                    // cannot be taken for the part separator.
+                    builder.Append(number.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
             else if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(List<string>))
@@ -95,7 +95,7 @@ namespace calsaRen
                     builder.Append(ResourceStrings.StringTable.eHJNYN113(2060));
                     builder.Append(key);
                     builder.Append("=");
-                    builder.Append(firstNumber);
+                    builder.Append(firstNumber.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
             return builder;

@@ -283,7 +283,9 @@ namespace calsaRen
                 }
                 if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(946), StringComparison.Ordinal))
                 {
-                    int dayOffset = (int)today.DayOfWeek;
+                    // Steps back to the latest Saturday. On a Monday (1) the offset is 6-1-7=-2,
+                    // and on a Saturday it is 0, giving today.
+                    int dayOffset = 6 - (int)today.DayOfWeek;
                     if (dayOffset > 0)
                     {
                         dayOffset -= 7;
