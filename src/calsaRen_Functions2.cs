@@ -166,16 +166,23 @@ namespace calsaRen
                     // paging.
                     if (parsed.GetType() == typeof(ArrayList))
                     {
-                        // If a row cannot be read or cast, the rest of this page is dropped
-                        // without an error and the rows filled so far are kept.
+                        // If a row cannot be read, the rest of this page is dropped without an
+                        // error and the rows filled so far are kept.
                         try
                         {
                             var rows = (ArrayList)parsed;
                             var rowCount = rows.Count;
 
+                            // Rows past the limit are left out, so a limit of 60 keeps 10 rows of
+                            // the second page.
+                            if (maxRows > 0 && totalRows + rowCount > maxRows)
+                                rowCount = maxRows - totalRows;
+
                             if (rowCount > 0)
                             {
                                 var firstRow = (Hashtable)rows[0];
+                                // The fields that get a column, in column order.
+                                var columnFields = new List<string>();
 
                                 foreach (var field in fields)
                                 {
@@ -191,6 +198,7 @@ namespace calsaRen
                                         else
                                             AddStringColumn(pageTable, new string[rowCount], columnName);
 
+                                        columnFields.Add(field);
                                         break;
                                     }
                                 }
@@ -217,20 +225,22 @@ namespace calsaRen
                                 {
                                     var row = (Hashtable)rows[rowIndex];
 
-                                    for (var fieldIndex = 0; fieldIndex < fields.Length; fieldIndex++)
+                                    for (var fieldIndex = 0; fieldIndex < columnFields.Count; fieldIndex++)
                                     {
-                                        var key = keyPrefix + fields[fieldIndex];
+                                        var key = keyPrefix + columnFields[fieldIndex];
 
                                         if (!row.ContainsKey(key))
                                             continue;
 
                                         // Column positions follow the order of the requested
-                                        // fields, so fieldIndex picks the matching column; kind 2
-                                        // holds numbers and anything else holds text.
+                                        // fields that have a column, so fieldIndex picks the
+                                        // matching column; kind 2 holds numbers and anything else
+                                        // holds text. A value that is not a number, such as a
+                                        // JSON null, leaves a number cell empty.
                                         if (pageTable.ColumnKinds[fieldIndex] != 2)
                                             pageTable.TextColumns[fieldIndex][rowIndex] = row[key].ToString();
                                         else
-                                            pageTable.NumberColumns[fieldIndex][rowIndex] = (double)row[key];
+                                            pageTable.NumberColumns[fieldIndex][rowIndex] = row[key] as double?;
                                     }
                                 }
                             }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 using calsaRen;
 using ResourceStrings;
 using Xunit;
@@ -139,6 +141,43 @@ namespace calsaRen.Tests
             Assert.Contains(StringTable.Get(5526) + "50", addresses[0]);
             Assert.DoesNotContain(StringTable.Get(5504), addresses[0]);
             Assert.Equal(50, table.GetMaxRowCount());
+        }
+
+        [Fact]
+        public void LimitAboveFiftyIsKeptOnTheLastPage()
+        {
+            service.Reply = n => Rows(n * 50, 50);
+
+            var table = new ColumnTable(NewAddin("test", "60").RunFunctionAnchorText(""));
+
+            Assert.Equal(2, addresses.Count);
+            Assert.Equal(60, table.GetMaxRowCount());
+            Assert.Equal("source-59", table.TextColumns[0][59]);
+        }
+
+        [Fact]
+        public void FieldWithoutAColumnLeavesTheOthersInPlace()
+        {
+            service.Reply = n => Rows(0, 3);
+            var addin = NewAddin("test", "0");
+            addin._variables[StringTable.Get(5390)] = "unknown," + codes[0] + "," + codes[1];
+
+            var table = new ColumnTable(addin.RunFunctionAnchorText(""));
+
+            Assert.Equal(titles, new[] { table.ColumnNames[0], table.ColumnNames[1] });
+            Assert.Equal(new[] { "source-0", "source-1", "source-2" }, table.TextColumns[0]);
+            Assert.Equal(new[] { "anchor-0", "anchor-1", "anchor-2" }, table.TextColumns[1]);
+        }
+
+        [Fact]
+        public void PollSleepsOnlyWhatIsLeftOfTheInterval()
+        {
+            // Without the short-wait account type the interval is 10 s, and 9.7 s of it are gone.
+            var addin = new AddIn();
+            typeof(AddIn).GetField("LastUpdated", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(addin, DateTime.Now.AddMilliseconds(-9700));
+            var poll = Task.Run(() => typeof(AddIn).GetMethod("PollWithTimeout", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addin, null));
+
+            Assert.True(poll.Wait(3000));
         }
     }
 }
