@@ -803,12 +803,9 @@ namespace calsaRen {
 				} else {
 					// A literal character is encoded with encoding, so an accented letter gives
 					// its whole byte sequence and not one raw byte.
-					byte[] encoded = (byte[])EncodeChars(encoding, new char[] {
+					buffer.AddRange((byte[])EncodeChars(encoding, new char[] {
 						ch
-					});
-					for (int k = 0; k < encoded.Length; k++) {
-						AddItem(buffer, encoded[k]);
-					}
+					}));
 				}
 			}
 			// The bytes are collected first and decoded together, so multi-byte UTF-8 sequences
