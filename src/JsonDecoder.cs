@@ -10,8 +10,7 @@ namespace calsaRen
     internal class JsonDecoder
     {
         /// <summary>
-        /// These codes are what NextToken returns, but the parse methods test the raw numbers 0 to
-        /// 11 instead of these names, so the values must stay as they are.
+        /// The codes that NextToken and PeekToken return.
         /// </summary>
         private const int TokenCurlyOpen = 0;
         private const int TokenCurlyClose = 1;
@@ -32,7 +31,7 @@ namespace calsaRen
         /// at once.
         /// </summary>
         private List<Hashtable> _rows = null;
-        private object _currentRow = null;
+        private Hashtable _currentRow = null;
         /// <summary>
         /// This maps column position to column name in the order the names first appear across all
         /// rows. Row 0 of the result is built from it.
@@ -63,8 +62,7 @@ namespace calsaRen
             _success = true;
             if (json == null) return null;
             var chars = json.ToCharArray();
-            var index = default(int);
-            index = 0;
+            var index = 0;
             return (ParseValue(chars, ref index, String.Empty, null));
         }
 
@@ -77,8 +75,7 @@ namespace calsaRen
             _success = true;
             if (json == null) return null;
             var chars = json.ToCharArray();
-            var index = default(int);
-            index = 0;
+            var index = 0;
             // With an empty name the whole document is the table. Otherwise only the values under
             // keys equal to name become rows.
             if (string.IsNullOrEmpty(name))
@@ -106,14 +103,14 @@ namespace calsaRen
             var rowIndex = 0;
             while (rowIndex < rowCount)
             {
-                var row = (Hashtable)_rows[rowIndex];
+                var row = _rows[rowIndex];
                 var columnIndex = 0;
                 while (columnIndex < columnCount)
                 {
                     var key = _columnNames[columnIndex];
                     // A Hashtable gives null for a missing key, so a row without a column's field
                     // leaves that cell null.
-                    result[rowIndex + 1, columnIndex] = ((Hashtable)row)[key];
+                    result[rowIndex + 1, columnIndex] = row[key];
                     columnIndex++;
                 }
                 rowIndex++;
@@ -142,8 +139,7 @@ namespace calsaRen
             _success = true;
             if (json == null) return null;
             var chars = json.ToCharArray();
-            var index = default(int);
-            index = 0;
+            var index = 0;
             if (string.IsNullOrEmpty(name))
             {
                 ParseRows(chars, ref index, name, filter);
@@ -166,12 +162,12 @@ namespace calsaRen
             var rowIndex = 0;
             while (rowIndex < rowCount)
             {
-                var row = (Hashtable)_rows[rowIndex];
+                var row = _rows[rowIndex];
                 var columnIndex = 0;
                 while (columnIndex < columnCount)
                 {
                     var key = _columnNames[columnIndex];
-                    result[rowIndex + 1, columnIndex] = ((Hashtable)row)[key];
+                    result[rowIndex + 1, columnIndex] = row[key];
                     columnIndex++;
                 }
                 rowIndex++;
@@ -188,13 +184,13 @@ namespace calsaRen
         {
             switch (PeekToken(json, index))
             {
-                case 5: return (ParseString(json, ref index));
-                case 6: return (ParseNumber(json, ref index));
-                case 0: return (ParseObject(json, ref index, name, filter));
-                case 2: return (ParseArray(json, ref index, name, filter));
-                case 8: NextToken(json, ref index); return true;
-                case 9: NextToken(json, ref index); return false;
-                case 10: NextToken(json, ref index); return null;
+                case TokenString: return (ParseString(json, ref index));
+                case TokenNumber: return (ParseNumber(json, ref index));
+                case TokenCurlyOpen: return (ParseObject(json, ref index, name, filter));
+                case TokenSquaredOpen: return (ParseArray(json, ref index, name, filter));
+                case TokenTrue: NextToken(json, ref index); return true;
+                case TokenFalse: NextToken(json, ref index); return false;
+                case TokenNull: NextToken(json, ref index); return null;
                 default: break;
             }
 
@@ -215,19 +211,19 @@ namespace calsaRen
                 token = PeekToken(json, index);
 
                 // eof
-                if (token == 11)
+                if (token == TokenNone)
                 {
                     _success = false;
                     return null;
                 }
                 // ,
-                else if (token == 4)
+                else if (token == TokenComma)
                 {
                     NextToken(json, ref index);
                     continue;
                 }
                 // }
-                else if (token == 1)
+                else if (token == TokenCurlyClose)
                 {
                     NextToken(json, ref index);
                     return null;
@@ -242,7 +238,7 @@ namespace calsaRen
 
                 // Parse the key/value : separator.
                 token = NextToken(json, ref index);
-                if (token != 7)
+                if (token != TokenColon)
                 {
                     _success = false;
                     return null;
@@ -275,19 +271,19 @@ namespace calsaRen
                 var token = PeekToken(json, index);
 
                 // eof
-                if (token == 11)
+                if (token == TokenNone)
                 {
                     _success = false;
                     return null;
                 }
 
                 // ,
-                else if (token == 4)
+                else if (token == TokenComma)
                 {
                     NextToken(json, ref index);
                 }
                 // ]
-                else if (token == 3)
+                else if (token == TokenSquaredClose)
                 {
                     NextToken(json, ref index);
                     break;
@@ -312,8 +308,8 @@ namespace calsaRen
         {
             switch (PeekToken(json, index))
             {
-                case 0: ParseRowObject(json, ref index, filter); return;
-                case 2: ParseRowArray(json, ref index, name, filter); return;
+                case TokenCurlyOpen: ParseRowObject(json, ref index, filter); return;
+                case TokenSquaredOpen: ParseRowArray(json, ref index, name, filter); return;
                 default: break;
             }
             _success = false;
@@ -329,27 +325,27 @@ namespace calsaRen
                 var token = PeekToken(json, index);
 
                 // eof
-                if (token == 11)
+                if (token == TokenNone)
                 {
                     _success = false;
                     return;
                 }
 
                 // ,
-                else if (token == 4)
+                else if (token == TokenComma)
                 {
                     // A row is closed at each comma and at the closing bracket.
                     // [{"a":1},{"b":"x"}] gives two rows, and the fields of each element go into
                     // the row that is open.
-                    _rows.Add((Hashtable)_currentRow);
+                    _rows.Add(_currentRow);
                     _currentRow = new Hashtable();
                     NextToken(json, ref index);
                 }
                 // ]
-                else if (token == 3)
+                else if (token == TokenSquaredClose)
                 {
                     // "[]" still closes one row, so it gives a single empty row.
-                    _rows.Add((Hashtable)_currentRow);
+                    _rows.Add(_currentRow);
                     _currentRow = new Hashtable();
                     NextToken(json, ref index);
                     break;
@@ -377,22 +373,22 @@ namespace calsaRen
                 token = PeekToken(json, index);
 
                 // eof
-                if (token == 11)
+                if (token == TokenNone)
                 {
                     _success = false;
                     return;
                 }
 
                 // ,
-                else if (token == 4)
+                else if (token == TokenComma)
                 {
                     NextToken(json, ref index);
                     continue;
                 }
                 // }
-                else if (token == 1)
+                else if (token == TokenCurlyClose)
                 {
-                    _rows.Add((Hashtable)_currentRow);
+                    _rows.Add(_currentRow);
                     _currentRow = new Hashtable();
                     NextToken(json, ref index);
                     break;
@@ -407,7 +403,7 @@ namespace calsaRen
 
                 // Parse the key/value : separator.
                 token = NextToken(json, ref index);
-                if (token != 7)
+                if (token != TokenColon)
                 {
                     _success = false;
                     return;
@@ -427,7 +423,7 @@ namespace calsaRen
         {
             switch (PeekToken(json, index))
             {
-                case 5:
+                case TokenString:
                     {
                         // The filter is compared with the full path before any suffix is added,
                         // such as "p/q" or "tags[1", never "a_table1".
@@ -445,7 +441,7 @@ namespace calsaRen
                             // holds "a" and "a_table1". Strings use "_reset", true "_true", false
                             // "_false" and null "_null". The counter only checks the current row,
                             // so the next row's first "a" reuses the column "a".
-                            while (((Hashtable)_currentRow).ContainsKey(key))
+                            while (_currentRow.ContainsKey(key))
                             {
                                 suffix = suffix + 1;
                                 key = fieldName + "_reset" + suffix;
@@ -459,11 +455,11 @@ namespace calsaRen
                                 _columnTypes.Add(columnIndex, 1);
                             }
 
-                            ((Hashtable)_currentRow)[key] = value;
+                            _currentRow[key] = value;
                         }
                     }
                     return;
-                case 6:
+                case TokenNumber:
                     {
                         var key = fieldName;
                         // Numbers are stored as double.
@@ -474,7 +470,7 @@ namespace calsaRen
                         {
                             // 处理重名的情况
                             var suffix = 0;
-                            while (((Hashtable)_currentRow).ContainsKey(key))
+                            while (_currentRow.ContainsKey(key))
                             {
                                 suffix = suffix + 1;
                                 key = fieldName + "_table" + suffix;
@@ -486,19 +482,19 @@ namespace calsaRen
                                 _columnTypes.Add(columnIndex, 2);
                             }
 
-                            ((Hashtable)_currentRow)[key] = value;
+                            _currentRow[key] = value;
                         }
                     }
                     return;
-                case 0:
+                case TokenCurlyOpen:
                     // Nested objects and arrays are always walked, whatever the filter says. Only
                     // their scalar leaves are filtered.
                     ParseNestedObject(json, ref index, fieldName, filter);
                     return;
-                case 2:
+                case TokenSquaredOpen:
                     ParseArrayField(json, ref index, fieldName, filter);
                     return;
-                case 8:
+                case TokenTrue:
                     {
                         // true is stored as the text "true", and the token is consumed only after
                         // the store.
@@ -508,7 +504,7 @@ namespace calsaRen
                         {
                             // 处理重名的情况
                             var suffix = 0;
-                            while (((Hashtable)_currentRow).ContainsKey(key))
+                            while (_currentRow.ContainsKey(key))
                             {
                                 suffix = suffix + 1;
                                 key = fieldName + "_true" + suffix;
@@ -520,12 +516,12 @@ namespace calsaRen
                                 _columnTypes.Add(columnIndex, 1);
                             }
 
-                            ((Hashtable)_currentRow)[key] = "true";
+                            _currentRow[key] = "true";
                         }
                         NextToken(json, ref index);
                     }
                     return;
-                case 9:
+                case TokenFalse:
                     {
                         var key = fieldName;
 
@@ -534,7 +530,7 @@ namespace calsaRen
                         {
                             // 处理重名的情况
                             var suffix = 0;
-                            while (((Hashtable)_currentRow).ContainsKey(key))
+                            while (_currentRow.ContainsKey(key))
                             {
                                 suffix = suffix + 1;
                                 key = fieldName + "_false" + suffix;
@@ -546,12 +542,12 @@ namespace calsaRen
                                 _columnTypes.Add(columnIndex, 1);
                             }
 
-                            ((Hashtable)_currentRow)[key] = "false";
+                            _currentRow[key] = "false";
                         }
                         NextToken(json, ref index);
                     }
                     return;
-                case 10:
+                case TokenNull:
                     {
                         // null is stored as an empty string, not as a null reference.
                         var key = fieldName;
@@ -561,7 +557,7 @@ namespace calsaRen
                         {
                             // 处理重名的情况
                             var suffix = 0;
-                            while (((Hashtable)_currentRow).ContainsKey(key))
+                            while (_currentRow.ContainsKey(key))
                             {
                                 suffix = suffix + 1;
                                 key = fieldName + "_null" + suffix;
@@ -573,7 +569,7 @@ namespace calsaRen
                                 _columnTypes.Add(columnIndex, 1);
                             }
 
-                            ((Hashtable)_currentRow)[key] = String.Empty;
+                            _currentRow[key] = String.Empty;
                         }
                         NextToken(json, ref index);
                     }
@@ -595,20 +591,20 @@ namespace calsaRen
                 token = PeekToken(json, index);
 
                 // eof
-                if (token == 11)
+                if (token == TokenNone)
                 {
                     _success = false;
                     return;
                 }
 
                 // ,
-                else if (token == 4)
+                else if (token == TokenComma)
                 {
                     NextToken(json, ref index);
                     continue;
                 }
                 // }
-                else if (token == 1)
+                else if (token == TokenCurlyClose)
                 {
                     NextToken(json, ref index);
                     return;
@@ -623,7 +619,7 @@ namespace calsaRen
 
                 // Parse the key/value : separator.
                 token = NextToken(json, ref index);
-                if (token != 7)
+                if (token != TokenColon)
                 {
                     _success = false;
                     return;
@@ -662,13 +658,13 @@ namespace calsaRen
                 var token = PeekToken(json, index);
 
                 // eof
-                if (token == 11)
+                if (token == TokenNone)
                 {
                     _success = false;
                     return;
                 }
                 // ,
-                else if (token == 4)
+                else if (token == TokenComma)
                 {
                     // position counts the commas seen so far, so it equals the index of the next
                     // element.
@@ -676,7 +672,7 @@ namespace calsaRen
                     NextToken(json, ref index);
                 }
                 // ]
-                else if (token == 3)
+                else if (token == TokenSquaredClose)
                 {
                     NextToken(json, ref index);
                     return;
