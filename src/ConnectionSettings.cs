@@ -110,7 +110,7 @@ namespace calsaRen
 			// These two calls run before any property is assigned, so anything they do sees all
 			// seven settings still null.
 			PrepareOutput();
-			ci4OHnqXNicBCSws0cA(this);
+			CallBaseConstructor(this);
 			this.Title = host;
 			this.DataType = port;
 			this.ApiKey = apiKey;
@@ -141,7 +141,7 @@ namespace calsaRen
 		/// <summary>
 		/// Stands where the base constructor is called; object's constructor has nothing to do.
 		/// </summary>
-		internal static void ci4OHnqXNicBCSws0cA(object instance)
+		internal static void CallBaseConstructor(object instance)
 		{
 		}
 	}

@@ -53,7 +53,7 @@ namespace calsaRen
             // The default wait is 10000 ms. When the auth-token check below passes, it drops to 5
             // ms.
             int timeout = 10000;
-            if (JTorlw6qTO06vbnmuuZ(AuthToken, ResourceStrings.StringTable.eHJNYN113(22388)))
+            if (IsSameText(AuthToken, ResourceStrings.StringTable.eHJNYN113(22388)))
             {
                 timeout = 5;
             }
@@ -92,63 +92,62 @@ namespace calsaRen
             DefaultSheetName = ResourceStrings.StringTable.eHJNYN113(22472);
             ExtensionId = ResourceStrings.StringTable.eHJNYN113(22478);
             ButtonCaption = ResourceStrings.StringTable.eHJNYN113(22512);
-            // This must be set before the ribbon strings below, which pass it to
-            // u5tkUjqcFpERTcowwOP.
+            // This must be set before the ribbon strings below, which pass it to GetAssemblyName.
             AssemblyIdentity = Assembly.GetExecutingAssembly().GetName();
             // This must be built before ribbonXmlLarge and ribbonXmlMedium, which embed it.
-            // Resource fragments alternate with the value of cAqWVb6Oop3UdaUc0Sr, which is called
-            // again for each fragment.
+            // Resource fragments alternate with the value of GetNewLine, which is called again for
+            // each fragment.
             AddinName = string.Concat(new string[]
             {
             ResourceStrings.StringTable.eHJNYN113(22548),
-            (string)cAqWVb6Oop3UdaUc0Sr(),
+            (string)GetNewLine(),
             ResourceStrings.StringTable.eHJNYN113(22760),
-            (string)cAqWVb6Oop3UdaUc0Sr(),
+            (string)GetNewLine(),
             ResourceStrings.StringTable.eHJNYN113(22962),
-            (string)cAqWVb6Oop3UdaUc0Sr(),
+            (string)GetNewLine(),
             ResourceStrings.StringTable.eHJNYN113(23214),
-            (string)cAqWVb6Oop3UdaUc0Sr(),
+            (string)GetNewLine(),
             ResourceStrings.StringTable.eHJNYN113(23462),
-            (string)cAqWVb6Oop3UdaUc0Sr(),
+            (string)GetNewLine(),
             ResourceStrings.StringTable.eHJNYN113(23712),
-            (string)cAqWVb6Oop3UdaUc0Sr(),
+            (string)GetNewLine(),
             ResourceStrings.StringTable.eHJNYN113(23946),
-            (string)cAqWVb6Oop3UdaUc0Sr()
+            (string)GetNewLine()
             });
-            // An object[] is used so that the result of u5tkUjqcFpERTcowwOP can be concatenated
+            // An object[] is used so that the result of GetAssemblyName can be concatenated
             // without a cast. string.Concat turns each element into a string and treats null as
             // empty.
             ribbonXmlLarge = string.Concat(new object[]
             {
             ResourceStrings.StringTable.eHJNYN113(24190),
-            u5tkUjqcFpERTcowwOP(AssemblyIdentity),
+            GetAssemblyName(AssemblyIdentity),
             ResourceStrings.StringTable.eHJNYN113(24458),
-            cAqWVb6Oop3UdaUc0Sr(),
+            GetNewLine(),
             AddinName,
             ResourceStrings.StringTable.eHJNYN113(24466),
-            cAqWVb6Oop3UdaUc0Sr()
+            GetNewLine()
             });
             // This is built in the same way as ribbonXmlLarge but from different resource
             // fragments. ribbonXml below does not include it.
             ribbonXmlMedium = string.Concat(new object[]
             {
             ResourceStrings.StringTable.eHJNYN113(24484),
-            u5tkUjqcFpERTcowwOP(AssemblyIdentity),
+            GetAssemblyName(AssemblyIdentity),
             ResourceStrings.StringTable.eHJNYN113(24754),
-            cAqWVb6Oop3UdaUc0Sr(),
+            GetNewLine(),
             AddinName,
             ResourceStrings.StringTable.eHJNYN113(24762),
-            cAqWVb6Oop3UdaUc0Sr()
+            GetNewLine()
             });
             // The full ribbon markup wraps only the large variant between an opening and a closing
             // fragment. For this reason ribbonXmlLarge must be assigned first.
             ribbonXml = string.Concat(new string[]
             {
                     ResourceStrings.StringTable.eHJNYN113(24780),
-                    (string)cAqWVb6Oop3UdaUc0Sr(),
+                    (string)GetNewLine(),
                     ribbonXmlLarge,
                     ResourceStrings.StringTable.eHJNYN113(24870),
-                    (string)cAqWVb6Oop3UdaUc0Sr()
+                    (string)GetNewLine()
             });
             // Both fields refer to the same string, so setup starts with exactly the same markup
             // as the normal ribbon.
@@ -329,28 +328,28 @@ namespace calsaRen
             return string.IsNullOrEmpty((string)text);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static bool Mj4pQEWttNZVdBhDaC(object text, object tag, StringComparison comparison)
+        internal static bool EqualsText(object text, object tag, StringComparison comparison)
         {
             return string.Equals((string)text, (string)tag, comparison);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static bool pdvwrURMVja9ttfpkx(object text, object tag, StringComparison comparison)
+        internal static bool TextEquals(object text, object tag, StringComparison comparison)
         {
             return ((string)text).Equals((string)tag, comparison);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static bool JTorlw6qTO06vbnmuuZ(object a, object b)
+        internal static bool IsSameText(object a, object b)
         {
             return (string)a == (string)b;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object cAqWVb6Oop3UdaUc0Sr()
+        internal static object GetNewLine()
         {
             // The line break put between the fragments of the ribbon markup.
             return Environment.NewLine;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static object u5tkUjqcFpERTcowwOP(object assemblyName)
+        internal static object GetAssemblyName(object assemblyName)
         {
             return ((AssemblyName)assemblyName).Name;
         }

@@ -147,16 +147,16 @@ namespace calsaRen
             {
                 // All offsets below rely on DayOfWeek numbering Sunday as 0 and Saturday as 6.
                 DateTime today = GetToday();
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(610), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(610), StringComparison.Ordinal))
                 {
                     return today.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(624), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(624), StringComparison.Ordinal))
                 {
                     DateTime yesterday = today.AddDays(-1d);
                     return yesterday.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(646), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(646), StringComparison.Ordinal))
                 {
                     // Steps back to this week's Sunday. On a Wednesday (3) the offset is -3, and
                     // on a Sunday it is 0, giving today.
@@ -164,7 +164,7 @@ namespace calsaRen
                     DateTime weekStart = today.AddDays(sundayOffset);
                     return weekStart.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(668), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(668), StringComparison.Ordinal))
                 {
                     // Steps back to this week's Monday. On a Wednesday the offset is 1-3=-2. On a
                     // Sunday it is 1, which would move forward, so it becomes -6 and gives the
@@ -177,14 +177,14 @@ namespace calsaRen
                     DateTime weekStart = today.AddDays(mondayOffset);
                     return weekStart.ToString(format);
                 }
-                if (pdvwrURMVja9ttfpkx(token, StringTable.eHJNYN113(696), StringComparison.Ordinal))
+                if (TextEquals(token, StringTable.eHJNYN113(696), StringComparison.Ordinal))
                 {
                     // Steps back to day 1 of the current month. On the 15th the offset is -14.
                     int monthOffset = 1 - today.Day;
                     DateTime monthStart = today.AddDays(monthOffset);
                     return monthStart.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(720), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(720), StringComparison.Ordinal))
                 {
                     int sundayOffset = -(int)today.DayOfWeek;
                     // Goes one week before this week's Sunday. On a Wednesday that is -3-7=-10
@@ -192,7 +192,7 @@ namespace calsaRen
                     DateTime previousWeekStart = today.AddDays(sundayOffset - 7);
                     return previousWeekStart.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(742), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(742), StringComparison.Ordinal))
                 {
                     int mondayOffset = 1 - (int)today.DayOfWeek;
                     if (mondayOffset > 0)
@@ -204,7 +204,7 @@ namespace calsaRen
                     DateTime previousWeekStart = today.AddDays(mondayOffset - 7);
                     return previousWeekStart.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(770), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(770), StringComparison.Ordinal))
                 {
                     int monthOffset = 1 - today.Day;
                     DateTime monthStart = today.AddDays(monthOffset);
@@ -239,16 +239,16 @@ namespace calsaRen
             if (!IsEmptyText(token))
             {
                 DateTime today = GetToday();
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(836), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(836), StringComparison.Ordinal))
                 {
                     return today.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(850), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(850), StringComparison.Ordinal))
                 {
                     DateTime yesterday = today.AddDays(-1d);
                     return yesterday.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(872), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(872), StringComparison.Ordinal))
                 {
                     // Steps forward to this week's Saturday. On a Wednesday (3) the offset is
                     // 6-3=+3, and on a Saturday it is 0, giving today.
@@ -260,7 +260,7 @@ namespace calsaRen
                     DateTime weekEnd = today.AddDays(saturdayOffset);
                     return weekEnd.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(894), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(894), StringComparison.Ordinal))
                 {
                     // Steps forward to the next Sunday. On a Wednesday the offset is -3+7=+4. On a
                     // Sunday the offset is 0, so the result is today.
@@ -272,7 +272,7 @@ namespace calsaRen
                     DateTime nextSunday = today.AddDays(sundayOffset);
                     return nextSunday.ToString(format);
                 }
-                if (pdvwrURMVja9ttfpkx(token, StringTable.eHJNYN113(922), StringComparison.Ordinal))
+                if (TextEquals(token, StringTable.eHJNYN113(922), StringComparison.Ordinal))
                 {
                     // The calculation starts from day 1 before adding a month, so month lengths do
                     // not clamp the result. The end of the month is then the day before the next
@@ -281,7 +281,7 @@ namespace calsaRen
                     DateTime monthEnd = nextMonthStart.AddDays(-1d);
                     return monthEnd.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(946), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(946), StringComparison.Ordinal))
                 {
                     // Steps back to the latest Saturday. On a Monday (1) the offset is 6-1-7=-2,
                     // and on a Saturday it is 0, giving today.
@@ -293,7 +293,7 @@ namespace calsaRen
                     DateTime shiftedDay = today.AddDays(dayOffset);
                     return shiftedDay.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(968), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(968), StringComparison.Ordinal))
                 {
                     int sundayOffset = -(int)today.DayOfWeek;
                     if (sundayOffset > 0)
@@ -303,7 +303,7 @@ namespace calsaRen
                     DateTime weekStart = today.AddDays(sundayOffset);
                     return weekStart.ToString(format);
                 }
-                if (Mj4pQEWttNZVdBhDaC(token, StringTable.eHJNYN113(996), StringComparison.Ordinal))
+                if (EqualsText(token, StringTable.eHJNYN113(996), StringComparison.Ordinal))
                 {
                     // The day before the current month's first day is the previous month's last
                     // day. From March 10 this gives the last day of February, and from January
