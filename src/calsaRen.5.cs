@@ -50,10 +50,10 @@ namespace calsaRen
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void PollWithTimeout()
         {
-            // The default wait is 10000 ms. When the auth-token check below passes, it drops to 5
-            // ms.
+            // The default wait is 10000 ms. When the account-type check below passes, it drops to
+            // 5 ms.
             int timeout = 10000;
-            if (IsSameText(AuthToken, ResourceStrings.StringTable.eHJNYN113(22388)))
+            if (IsSameText(AccountType, ResourceStrings.StringTable.eHJNYN113(22388)))
             {
                 timeout = 5;
             }

@@ -325,9 +325,9 @@ namespace calsaRen
         private bool IsEnabled;
         private bool IsLoaded;
         private bool IsVisible;
-        internal string BaseUrl;
-        internal string ApiKey;
-        internal string AuthToken;
+        internal string AccessId;
+        internal string SecretKey;
+        internal string AccountType;
         internal string Label;
         internal bool IsDirty;
         internal static string Separator;

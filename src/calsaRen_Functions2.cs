@@ -32,13 +32,13 @@ namespace calsaRen
             if (IsEmptyText(Label) || Label == StringTable.Get(5250))
                 Label = FirstQuotedValue();
 
-            BaseUrl = GetValueByKey(Label);
-            ApiKey = GetValueByKey(Label + StringTable.Get(5256));
-            AuthToken = GetValueByKey(Label + StringTable.Get(5280));
+            AccessId = GetValueByKey(Label);
+            SecretKey = GetValueByKey(Label + StringTable.Get(5256));
+            AccountType = GetValueByKey(Label + StringTable.Get(5280));
 
-            // Without a base URL or key no request is made and an empty table is returned, packed
-            // like every other result.
-            if (IsEmptyText(BaseUrl) || IsEmptyText(ApiKey))
+            // Without an access id or secret key no request is made and an empty table is
+            // returned, packed like every other result.
+            if (IsEmptyText(AccessId) || IsEmptyText(SecretKey))
                 return (object[])GetObjects(resultTable);
 
             var targetUrl = GetVariableText(StringTable.Get(5308));
@@ -109,7 +109,7 @@ namespace calsaRen
                 queryBuilder.Append(StringTable.Get(5526)).Append(maxRows.ToString());
 
             queryBuilder.Append(StringTable.Get(5544));
-            queryBuilder.Append(BaseUrl);
+            queryBuilder.Append(AccessId);
             queryBuilder.Append(StringTable.Get(5568));
 
             // The signature is valid until this Unix time, 300 seconds from now, so paging that
@@ -121,10 +121,10 @@ namespace calsaRen
             queryBuilder.Append(expiresText);
             queryBuilder.Append(StringTable.Get(5598));
 
-            // The signed text is the base URL plus a fixed part plus the expiry, and it must match
+            // The signed text is the access id plus a fixed part plus the expiry, and it must match
             // the values placed in the query above.
-            var stringToSign = string.Concat(BaseUrl, StringTable.Get(5624), expiresText);
-            var signature = WebRequestHelper.UrlEncode(ComputeSignature(stringToSign, ApiKey));
+            var stringToSign = string.Concat(AccessId, StringTable.Get(5624), expiresText);
+            var signature = WebRequestHelper.UrlEncode(ComputeSignature(stringToSign, SecretKey));
             queryBuilder.Append(signature);
 
             var progressForm = new ConnectorForm();
