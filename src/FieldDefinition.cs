@@ -1,6 +1,6 @@
 namespace calsaRen
 {
-	internal partial class ConnectionSettings
+	internal partial class FieldDefinition
 	{
 		private string title;
 
@@ -101,21 +101,20 @@ namespace calsaRen
 		}
 
 		/// <summary>
-		/// Each argument is stored unchanged, with no check for null or empty values, so callers
-		/// must validate host, port and credentials themselves. Port is kept as a string, so it is
-		/// never parsed or range-checked here.
+		/// Each argument is stored unchanged, with no check for null or empty values. The flag is
+		/// kept as a string, so it is never parsed here.
 		/// </summary>
-		internal ConnectionSettings(string host, string port, string apiKey, string endpoint, string userName, string password, string database)
+		internal FieldDefinition(string title, string dataType, string apiKey, string flag, string code, string password, string database)
 		{
 			// These two calls run before any property is assigned, so anything they do sees all
-			// seven settings still null.
+			// seven values still null.
 			PrepareOutput();
 			CallBaseConstructor(this);
-			this.Title = host;
-			this.DataType = port;
+			this.Title = title;
+			this.DataType = dataType;
 			this.ApiKey = apiKey;
-			this.Flag = endpoint;
-			this.Code = userName;
+			this.Flag = flag;
+			this.Code = code;
 			this.Password = password;
 			this.Database = database;
 		}
@@ -123,7 +122,7 @@ namespace calsaRen
 		/// <summary>
 		/// Runs once, before the first instance is built or any static member is used.
 		/// </summary>
-		static ConnectionSettings()
+		static FieldDefinition()
 		{
 			InitializeStatics();
 		}
