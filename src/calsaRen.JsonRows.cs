@@ -13,12 +13,12 @@ namespace calsaRen
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private StringBuilder AppendVariable(StringBuilder builder, string prefix, string key, string otherKey)
         {
-            string body = "";
+            string separator = "";
             // A separator string is used only when builder already has text, so the first pair
             // added to an empty builder has no leading separator.
-            if (builder.ToString() != body)
+            if (builder.ToString() != "")
             {
-                body = ResourceStrings.StringTable.eHJNYN113(1298);
+                separator = ResourceStrings.StringTable.eHJNYN113(1298);
             }
             if (_variables.ContainsKey(key) && _variables.ContainsKey(otherKey))
             {
@@ -26,7 +26,7 @@ namespace calsaRen
                 // values are handled. Any other stored type leaves builder unchanged.
                 if (_variables[key].GetType() == typeof(string) && _variables[otherKey].GetType() == typeof(string))
                 {
-                    builder.Append(body).Append(prefix);
+                    builder.Append(separator).Append(prefix);
                     builder.Append(ResourceStrings.StringTable.eHJNYN113(1304)).Append((string)_variables[key]);
                     builder.Append(ResourceStrings.StringTable.eHJNYN113(1310)).Append((string)_variables[otherKey]);
                 }
@@ -34,7 +34,7 @@ namespace calsaRen
                 {
                     if (((List<string>)_variables[otherKey]).Count > 0)
                     {
-                        builder.Append(body).Append(prefix);
+                        builder.Append(separator).Append(prefix);
                         builder.Append(ResourceStrings.StringTable.eHJNYN113(1316)).Append(((List<string>)_variables[key])[0]);
                         builder.Append(ResourceStrings.StringTable.eHJNYN113(1322)).Append(((List<string>)_variables[otherKey])[0]);
                     }
@@ -67,14 +67,14 @@ namespace calsaRen
                 {
                     // An empty list matches neither branch and falls through, so the rows come
                     // back untouched.
-                    List<string> d = (List<string>)_variables[key];
-                    if (d.Count == 1)
+                    List<string> values = (List<string>)_variables[key];
+                    if (values.Count == 1)
                     {
                         for (int i = 0; i < rows.Count; i++)
                         {
                             // A single list entry goes into every row, the same way a plain string
                             // does.
-                            rows[i].Append(d[0]);
+                            rows[i].Append(values[0]);
                         }
                         return rows;
                     }
@@ -83,26 +83,26 @@ namespace calsaRen
                         // One row with several entries fans out. Each entry gets its own copy of
                         // the row's current text, and the input row is not changed. For example,
                         // row "a=" with entries x, y, z gives three rows: "a=x", "a=y", "a=z".
-                        List<StringBuilder> l = new List<StringBuilder>();
-                        for (int i = 0; i < d.Count; i++)
+                        List<StringBuilder> fannedRows = new List<StringBuilder>();
+                        for (int i = 0; i < values.Count; i++)
                         {
                             StringBuilder sb = new StringBuilder();
                             sb.Append(rows[0]);
-                            sb.Append(d[i]);
-                            l.Add(sb);
+                            sb.Append(values[i]);
+                            fannedRows.Add(sb);
                         }
-                        return l;
+                        return fannedRows;
                     }
                     else
                     {
                         // Several rows with several entries pair up by position. Entries beyond
                         // the last row are dropped, and rows beyond the last entry are left
                         // unchanged.
-                        for (int i = 0; i < d.Count; i++)
+                        for (int i = 0; i < values.Count; i++)
                         {
                             if (i < rows.Count)
                             {
-                                rows[i].Append(d[i]);
+                                rows[i].Append(values[i]);
                             }
                         }
                         return rows;
@@ -124,30 +124,30 @@ namespace calsaRen
                     {
                         // The "," separator is written only when the row already has content,
                         // so the first key:value pair of a row has no leading comma.
-                        string cm = ",";
+                        string separator = ",";
                         if (rows[i].Length == 0)
                         {
-                            cm = "";
+                            separator = "";
                         }
-                        rows[i].Append(cm).Append(key);
+                        rows[i].Append(separator).Append(key);
                         rows[i].Append(":").Append((string)_variables[key]);
                     }
                     return rows;
                 }
                 else if (_variables[key].GetType() == typeof(List<string>) && ((List<string>)_variables[key]).Count > 0)
                 {
-                    List<string> d = (List<string>)_variables[key];
-                    if (d.Count == 1)
+                    List<string> values = (List<string>)_variables[key];
+                    if (values.Count == 1)
                     {
                         for (int i = 0; i < rows.Count; i++)
                         {
-                            string cm = ",";
+                            string separator = ",";
                             if (rows[i].Length == 0)
                             {
-                                cm = "";
+                                separator = "";
                             }
-                            rows[i].Append(cm).Append(key);
-                            rows[i].Append(":").Append(d[0]);
+                            rows[i].Append(separator).Append(key);
+                            rows[i].Append(":").Append(values[0]);
                         }
                         return rows;
                     }
@@ -156,37 +156,37 @@ namespace calsaRen
                         // This fans out like AppendToEach. The separator test reads rows[0] each
                         // time, and since the new builders are separate copies, every copy gets the
                         // same separator.
-                        List<StringBuilder> l = new List<StringBuilder>();
-                        for (int i = 0; i < d.Count; i++)
+                        List<StringBuilder> fannedRows = new List<StringBuilder>();
+                        for (int i = 0; i < values.Count; i++)
                         {
-                            string cm = ",";
+                            string separator = ",";
                             if (rows[0].Length == 0)
                             {
-                                cm = "";
+                                separator = "";
                             }
                             StringBuilder sb = new StringBuilder();
                             sb.Append(rows[0]);
-                            sb.Append(cm).Append(key);
-                            sb.Append(":").Append(d[i]);
-                            l.Add(sb);
+                            sb.Append(separator).Append(key);
+                            sb.Append(":").Append(values[i]);
+                            fannedRows.Add(sb);
                         }
-                        return l;
+                        return fannedRows;
                     }
                     else
                     {
                         // Pairing is by position here too. Entries with no matching row are
                         // skipped rather than added as new rows.
-                        for (int i = 0; i < d.Count; i++)
+                        for (int i = 0; i < values.Count; i++)
                         {
                             if (i < rows.Count)
                             {
-                                string cm = ",";
+                                string separator = ",";
                                 if (rows[i].Length == 0)
                                 {
-                                    cm = "";
+                                    separator = "";
                                 }
-                                rows[i].Append(cm).Append(key);
-                                rows[i].Append(":").Append(d[i]);
+                                rows[i].Append(separator).Append(key);
+                                rows[i].Append(":").Append(values[i]);
                             }
                         }
                         return rows;
@@ -216,16 +216,14 @@ namespace calsaRen
             {
                 if (_variables[key].GetType() == typeof(string))
                 {
-                    string t = (string)_variables[key];
-                    nvc.Set(key, t);
+                    nvc.Set(key, (string)_variables[key]);
                 }
                 else if (_variables[key].GetType() == typeof(List<string>))
                 {
-                    List<string> d = (List<string>)_variables[key];
-                    if (d.Count > 0)
+                    List<string> values = (List<string>)_variables[key];
+                    if (values.Count > 0)
                     {
-                        string t = d[0];
-                        nvc.Set(key, t);
+                        nvc.Set(key, values[0]);
                     }
                 }
             }
@@ -241,27 +239,27 @@ namespace calsaRen
             {
                 if (_variables[key].GetType() == typeof(List<string>))
                 {
-                    List<string> d = (List<string>)_variables[key];
-                    for (int b = 0; b < d.Count; b++)
+                    List<string> values = (List<string>)_variables[key];
+                    for (int i = 0; i < values.Count; i++)
                     {
                         // Only the exact texts "true" and "True" are written. Any other value,
                         // "false" included, writes nothing for that entry, so the key is left out
                         // of that row.
-                        if (d[b] == "true" || d[b] == "True")
+                        if (values[i] == "true" || values[i] == "True")
                         {
-                            // Entry b belongs to row b. When there is no row b yet, a new row is
+                            // Entry i belongs to row i. When there is no row i yet, a new row is
                             // appended, so the list can grow while it is being filled.
-                            if (b < rows.Count)
+                            if (i < rows.Count)
                             {
                                 // A comma is written only when the row already has content, so the
                                 // first field of a row has no leading comma.
-                                if (rows[b].Length > 0)
+                                if (rows[i].Length > 0)
                                 {
-                                    rows[b].Append(",");
+                                    rows[i].Append(",");
                                 }
                                 // The flag is written as the JSON literal true, whichever of the
                                 // two texts is stored.
-                                rows[b].Append("\"").Append(key).Append("\":true");
+                                rows[i].Append("\"").Append(key).Append("\":true");
                             }
                             else
                             {
@@ -272,8 +270,8 @@ namespace calsaRen
                 }
                 else if (_variables[key].GetType() == typeof(string))
                 {
-                    string d = (string)_variables[key];
-                    if (d == "true" || d == "True")
+                    string value = (string)_variables[key];
+                    if (value == "true" || value == "True")
                     {
                         // A plain string value always targets the first row, and creates that row
                         // if the list is empty.
@@ -302,13 +300,13 @@ namespace calsaRen
         {
             if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(List<string>))
             {
-                List<string> l = (List<string>)_variables[key];
-                for (int i = 0; i < l.Count; i++)
+                List<string> values = (List<string>)_variables[key];
+                for (int i = 0; i < values.Count; i++)
                 {
-                    double jj;
+                    double number;
                     // Entries that do not parse as a double are skipped. The parsed double is
                     // written, not the original text.
-                    if (double.TryParse(l[i], out jj))
+                    if (double.TryParse(values[i], out number))
                     {
                         if (i < rows.Count)
                         {
@@ -319,20 +317,20 @@ namespace calsaRen
                             // The number is unquoted. It is written from the double with the
                             // invariant culture, so its text form has a decimal point whatever
                             // the input looked like.
-                            rows[i].Append("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                            rows[i].Append("\"").Append(key).Append("\":").Append(number.ToString(System.Globalization.CultureInfo.InvariantCulture));
                         }
                         else
                         {
-                            rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                            rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(number.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                         }
                     }
                 }
             }
             else if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(string))
             {
-                string d = (string)_variables[key];
-                double jj;
-                if (double.TryParse(d, out jj))
+                string value = (string)_variables[key];
+                double number;
+                if (double.TryParse(value, out number))
                 {
                     if (0 < rows.Count)
                     {
@@ -340,11 +338,11 @@ namespace calsaRen
                         {
                             rows[0].Append(",");
                         }
-                        rows[0].Append("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        rows[0].Append("\"").Append(key).Append("\":").Append(number.ToString(System.Globalization.CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(jj.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                        rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(number.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                     }
                 }
             }
@@ -354,34 +352,34 @@ namespace calsaRen
         {
             if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(List<string>))
             {
-                List<string> d = (List<string>)_variables[key];
-                for (int b = 0; b < d.Count; b++)
+                List<string> values = (List<string>)_variables[key];
+                for (int i = 0; i < values.Count; i++)
                 {
-                    int ii;
+                    int number;
                     // Values outside the int range, or with a fraction, fail TryParse and are left
                     // out. For example, "12" writes 12, but "12.5" and "3000000000" write nothing.
-                    if (int.TryParse(d[b], out ii))
+                    if (int.TryParse(values[i], out number))
                     {
-                        if (b < rows.Count)
+                        if (i < rows.Count)
                         {
-                            if (rows[b].Length > 0)
+                            if (rows[i].Length > 0)
                             {
-                                rows[b].Append(",");
+                                rows[i].Append(",");
                             }
-                            rows[b].Append("\"").Append(key).Append("\":").Append(ii);
+                            rows[i].Append("\"").Append(key).Append("\":").Append(number);
                         }
                         else
                         {
-                            rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(ii));
+                            rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(number));
                         }
                     }
                 }
             }
             else if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(string))
             {
-                string d = (string)_variables[key];
-                int ii;
-                if (int.TryParse(d, out ii))
+                string value = (string)_variables[key];
+                int number;
+                if (int.TryParse(value, out number))
                 {
                     if (0 < rows.Count)
                     {
@@ -389,11 +387,11 @@ namespace calsaRen
                         {
                             rows[0].Append(",");
                         }
-                        rows[0].Append("\"").Append(key).Append("\":").Append(ii);
+                        rows[0].Append("\"").Append(key).Append("\":").Append(number);
                     }
                     else
                     {
-                        rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(ii));
+                        rows.Add(new StringBuilder("\"").Append(key).Append("\":").Append(number));
                     }
                 }
             }
@@ -406,39 +404,39 @@ namespace calsaRen
         {
             if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(List<string>))
             {
-                List<string> d = (List<string>)_variables[key];
-                for (int b = 0; b < d.Count; b++)
+                List<string> values = (List<string>)_variables[key];
+                for (int i = 0; i < values.Count; i++)
                 {
-                    if (b < rows.Count)
+                    if (i < rows.Count)
                     {
-                        if (rows[b].Length > 0)
+                        if (rows[i].Length > 0)
                         {
-                            rows[b].Append(",");
+                            rows[i].Append(",");
                         }
                         // The value is quoted and escaped, so quotes and backslashes in it do not
                         // end the string.
-                        rows[b].Append("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d[b])).Append("\"");
+                        rows[i].Append("\"").Append(key).Append("\":\"").Append(EscapeJsonText(values[i])).Append("\"");
                     }
                     else
                     {
-                        rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d[b])).Append("\""));
+                        rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(EscapeJsonText(values[i])).Append("\""));
                     }
                 }
             }
             else if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(string))
             {
-                string d = (string)_variables[key];
+                string value = (string)_variables[key];
                 if (0 < rows.Count)
                 {
                     if (rows[0].Length > 0)
                     {
                         rows[0].Append(",");
                     }
-                    rows[0].Append("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d)).Append("\"");
+                    rows[0].Append("\"").Append(key).Append("\":\"").Append(EscapeJsonText(value)).Append("\"");
                 }
                 else
                 {
-                    rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(EscapeJsonText(d)).Append("\""));
+                    rows.Add(new StringBuilder("\"").Append(key).Append("\":\"").Append(EscapeJsonText(value)).Append("\""));
                 }
             }
             return rows;
@@ -449,52 +447,51 @@ namespace calsaRen
             // write nothing.
             if (_variables.ContainsKey(nameKey) && _variables[nameKey].GetType() == typeof(List<string>) && _variables.ContainsKey(valueKey) && _variables[valueKey].GetType() == typeof(List<string>))
             {
-                List<string> d = (List<string>)_variables[nameKey];
-                List<string> jj = (List<string>)_variables[valueKey];
-                // The loop runs over the name list, and each name d[b] is paired with the value at
-                // the same index jj[b]. Names past the end of the value list have no value.
-                for (int b = 0; b < d.Count; b++)
+                List<string> names = (List<string>)_variables[nameKey];
+                List<string> values = (List<string>)_variables[valueKey];
+                // The loop runs over the name list, and each name is paired with the value at the
+                // same index. Names past the end of the value list have no value.
+                for (int i = 0; i < names.Count; i++)
                 {
                     // A pair is written only when both the name and the value are non-empty. Here
                     // the stored name becomes the field name, unlike the other helpers, which use
                     // the key.
-                    if (b < jj.Count && !String.IsNullOrEmpty(d[b]) && !String.IsNullOrEmpty(jj[b]))
+                    if (i < values.Count && !String.IsNullOrEmpty(names[i]) && !String.IsNullOrEmpty(values[i]))
                     {
-
-                    if (b < rows.Count)
-                    {
-                        if (rows[b].Length > 0)
+                        if (i < rows.Count)
                         {
-                            rows[b].Append(",");
+                            if (rows[i].Length > 0)
+                            {
+                                rows[i].Append(",");
+                            }
+                            rows[i].Append("\"").Append(EscapeJsonText(names[i])).Append("\":\"").Append(EscapeJsonText(values[i])).Append("\"");
                         }
-                        rows[b].Append("\"").Append(EscapeJsonText(d[b])).Append("\":\"").Append(EscapeJsonText(jj[b])).Append("\"");
+                        else
+                        {
+                            rows.Add(new StringBuilder("\"").Append(EscapeJsonText(names[i])).Append("\":\"").Append(EscapeJsonText(values[i])).Append("\""));
+                        }
                     }
-                    else
-                    {
-                        rows.Add(new StringBuilder("\"").Append(EscapeJsonText(d[b])).Append("\":\"").Append(EscapeJsonText(jj[b])).Append("\""));
-                    }
-                }
                 }
             }
             else if (_variables.ContainsKey(nameKey) && _variables[nameKey].GetType() == typeof(string) && _variables.ContainsKey(valueKey) && _variables[valueKey].GetType() == typeof(string))
             {
-                string d = (string)_variables[nameKey];
-                string jj = (string)_variables[valueKey];
+                string name = (string)_variables[nameKey];
+                string value = (string)_variables[valueKey];
                 // Empty or null text on either side skips the pair entirely.
-                if (!String.IsNullOrEmpty(d) && !String.IsNullOrEmpty(jj))
+                if (!String.IsNullOrEmpty(name) && !String.IsNullOrEmpty(value))
                 {
-                if (0 < rows.Count)
-                {
-                    if (rows[0].Length > 0)
+                    if (0 < rows.Count)
                     {
-                        rows[0].Append(",");
+                        if (rows[0].Length > 0)
+                        {
+                            rows[0].Append(",");
+                        }
+                        rows[0].Append("\"").Append(EscapeJsonText(name)).Append("\":\"").Append(EscapeJsonText(value)).Append("\"");
                     }
-                    rows[0].Append("\"").Append(EscapeJsonText(d)).Append("\":\"").Append(EscapeJsonText(jj)).Append("\"");
-                }
-                else
-                {
-                    rows.Add(new StringBuilder("\"").Append(EscapeJsonText(d)).Append("\":\"").Append(EscapeJsonText(jj)).Append("\""));
-                }
+                    else
+                    {
+                        rows.Add(new StringBuilder("\"").Append(EscapeJsonText(name)).Append("\":\"").Append(EscapeJsonText(value)).Append("\""));
+                    }
                 }
             }
             return rows;
@@ -511,11 +508,11 @@ namespace calsaRen
                     {
                         // The column text is inserted without quotes, so it is expected to already
                         // be a complete value such as a braced record.
-                        rows[i].Append(",\"").Append(name).Append("\":").Append(columns[i]).Append("");
+                        rows[i].Append(",\"").Append(name).Append("\":").Append(columns[i]);
                     }
                     else
                     {
-                        rows[i].Append("\"").Append(name).Append("\":").Append(columns[i]).Append("");
+                        rows[i].Append("\"").Append(name).Append("\":").Append(columns[i]);
                     }
                 }
             }
@@ -527,9 +524,9 @@ namespace calsaRen
                 {
                     if (columns[i].Length > 0)
                     {
-                        StringBuilder st = new StringBuilder();
-                        st.Append("\"").Append(name).Append("\":").Append(columns[i]).Append("");
-                        rows.Add(st);
+                        StringBuilder row = new StringBuilder();
+                        row.Append("\"").Append(name).Append("\":").Append(columns[i]);
+                        rows.Add(row);
                     }
                 }
             }
