@@ -11,8 +11,8 @@ namespace calsaRen
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void GetPeriodBounds(ref string startDate, ref string endDate, string format)
         {
-            string dateinterval;
-            string vaux;
+            string interval;
+            string countText;
             int count;
             int year;
             int month;
@@ -21,8 +21,8 @@ namespace calsaRen
             int monthIndex;
             int dayIndex;
             bool result;
-            System.DateTime appd;
-            System.DateTime appdd;
+            System.DateTime start;
+            System.DateTime end;
 
             if (!format.Contains(ResourceStrings.StringTable.GetString(1020))) { return; }
             if (!format.Contains(ResourceStrings.StringTable.GetString(1032))) { return; }
@@ -32,8 +32,8 @@ namespace calsaRen
             if (startDate.Length != 0 && format.Length != startDate.Length) { return; }
             if (endDate.Length != 0 && format.Length != endDate.Length) { return; }
 
-            vaux = GetVariableText(ResourceStrings.StringTable.GetString(1048));
-            dateinterval = GetVariableText(ResourceStrings.StringTable.GetString(1080));
+            countText = GetVariableText(ResourceStrings.StringTable.GetString(1048));
+            interval = GetVariableText(ResourceStrings.StringTable.GetString(1080));
             count = 0;
             year = 0;
             month = 0;
@@ -42,27 +42,27 @@ namespace calsaRen
             monthIndex = format.IndexOf(ResourceStrings.StringTable.GetString(1118));
             dayIndex = format.IndexOf(ResourceStrings.StringTable.GetString(1124));
             // A count that does not parse as an integer stops the method with no date written.
-            result = int.TryParse(vaux, out count);
+            result = int.TryParse(countText, out count);
             if (!result) { return; }
 
             if (!String.IsNullOrEmpty(startDate))
             {
                 // A field that does not parse, or a date that does not exist, stops the method
                 // with no date written.
-                result = int.TryParse((string)(startDate.Substring(yearIndex, 4)), out year);
-                result &= int.TryParse((string)(startDate.Substring(monthIndex, 2)), out month);
-                result &= int.TryParse((string)(startDate.Substring(dayIndex, 2)), out day);
+                result = int.TryParse(startDate.Substring(yearIndex, 4), out year);
+                result &= int.TryParse(startDate.Substring(monthIndex, 2), out month);
+                result &= int.TryParse(startDate.Substring(dayIndex, 2), out day);
                 if (!result || year < 1 || month < 1 || month > 12 || day < 1 || day > DateTime.DaysInMonth(year, month)) { return; }
-                appd = new DateTime(year, month, day);
+                start = new DateTime(year, month, day);
                 // The period includes its first day, so 5 days from 2024-03-01 end on 2024-03-05,
                 // not the sixth.
-                if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1130))) { endDate = appd.AddDays((count - 1)).ToString(format); return; }
+                if (interval.Equals(ResourceStrings.StringTable.GetString(1130))) { endDate = start.AddDays((count - 1)).ToString(format); return; }
                 // Weeks are counted in whole days: count 2 from a Monday ends on the Sunday 13
                 // days later.
-                if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1142))) { endDate = appd.AddDays((count * 7) - 1).ToString(format); return; }
+                if (interval.Equals(ResourceStrings.StringTable.GetString(1142))) { endDate = start.AddDays((count * 7) - 1).ToString(format); return; }
                 // Adding months before subtracting the day lets AddMonths clamp to month ends: 1
                 // month from 2024-01-31 gives 2024-02-29, and one day back gives 2024-02-28.
-                if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1156))) { endDate = appd.AddMonths(count).AddDays(-1).ToString(format); return; }
+                if (interval.Equals(ResourceStrings.StringTable.GetString(1156))) { endDate = start.AddMonths(count).AddDays(-1).ToString(format); return; }
                 // A start date always takes this branch, so an existing end date is never used to
                 // recompute the start.
                 return;
@@ -70,34 +70,34 @@ namespace calsaRen
 
             // With both dates empty there is nothing to derive from.
             if (String.IsNullOrEmpty(endDate)) { return; }
-            result = int.TryParse((string)(endDate.Substring(yearIndex, 4)), out year);
-            result &= int.TryParse((string)(endDate.Substring(monthIndex, 2)), out month);
-            result &= int.TryParse((string)(endDate.Substring(dayIndex, 2)), out day);
+            result = int.TryParse(endDate.Substring(yearIndex, 4), out year);
+            result &= int.TryParse(endDate.Substring(monthIndex, 2), out month);
+            result &= int.TryParse(endDate.Substring(dayIndex, 2), out day);
             if (!result || year < 1 || month < 1 || month > 12 || day < 1 || day > DateTime.DaysInMonth(year, month)) { return; }
-            appdd = new DateTime(year, month, day);
-            if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1172))) { startDate = appdd.AddDays((-(count - 1))).ToString(format); return; }
-            if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1184))) { startDate = appdd.AddDays((-((count * 7) - 1))).ToString(format); return; }
-            // Mirrors the forward month case: stepping one day forward first makes the start one
-            // day after the same day count months back, so end 2024-02-29 with count 1 gives start
-            // 2024-01-30... AddDays(1) yields 2024-03-01, minus one month 2024-02-01.
-            if (dateinterval.Equals(ResourceStrings.StringTable.GetString(1198))) { startDate = appdd.AddDays(1).AddMonths(-count).ToString(format); return; }
+            end = new DateTime(year, month, day);
+            if (interval.Equals(ResourceStrings.StringTable.GetString(1172))) { startDate = end.AddDays((-(count - 1))).ToString(format); return; }
+            if (interval.Equals(ResourceStrings.StringTable.GetString(1184))) { startDate = end.AddDays((-((count * 7) - 1))).ToString(format); return; }
+            // Mirrors the forward month case: the end steps one day forward before count months
+            // are taken off, so end 2024-02-29 with count 1 gives 2024-03-01 and then start
+            // 2024-02-01.
+            if (interval.Equals(ResourceStrings.StringTable.GetString(1198))) { startDate = end.AddDays(1).AddMonths(-count).ToString(format); return; }
             return;
 
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         string GetVariableText(string key)
         {
-            object vaux = new Object();
+            object value;
             if (_variables.ContainsKey(key))
             {
-                vaux = _variables[key];
+                value = _variables[key];
                 // Exact type test, so a subclass of List<string> falls to ToString instead of
                 // yielding its first entry.
-                if (vaux.GetType() == typeof(List<string>))
+                if (value.GetType() == typeof(List<string>))
                 {
-                    if (((List<string>)vaux).Count > 0)
+                    if (((List<string>)value).Count > 0)
                     {
-                        return ((List<string>)vaux)[0];
+                        return ((List<string>)value)[0];
                     }
                     else
                     {
@@ -107,7 +107,7 @@ namespace calsaRen
                 }
                 else
                 {
-                    return vaux.ToString();
+                    return value.ToString();
                 }
             }
             else
@@ -118,19 +118,19 @@ namespace calsaRen
         {
             if (_variables.ContainsKey(key))
             {
-                var vaux = _variables[key];
-                if (vaux.GetType() == typeof(string))
+                var value = _variables[key];
+                if (value.GetType() == typeof(string))
                 {
-                    return new List<string> { (string)vaux };
+                    return new List<string> { (string)value };
                 }
                 else
-                    if (vaux.GetType() == typeof(List<string>))
+                    if (value.GetType() == typeof(List<string>))
                 {
-                    return (List<string>)vaux;
+                    return (List<string>)value;
                 }
                 else
                 {
-                    return new List<string> { vaux.ToString() };
+                    return new List<string> { value.ToString() };
 
                 }
             }
@@ -140,42 +140,30 @@ namespace calsaRen
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         bool HasVariable(string key)
         {
-
-
-            if (_variables.ContainsKey(key))
-                return true;
-            else
-                return false;
+            return _variables.ContainsKey(key);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         int GetVariableInt(string key)
         {
-            object v;
-            int idInt;
-            bool result;
-            int id;
-            bool result2;
+            object value;
+            int number;
             if (_variables.ContainsKey(key))
             {
-                v = _variables[key];
+                value = _variables[key];
 
-                if (v.GetType() == typeof(string))
+                if (value.GetType() == typeof(string))
                 {
-                    result = int.TryParse((string)v, out idInt);
-                    if (result == true) { return idInt; } else { return 0; }
+                    if (int.TryParse((string)value, out number)) { return number; } else { return 0; }
                 }
                 else
-                if (v.GetType() == typeof(List<string>))
+                if (value.GetType() == typeof(List<string>))
                 {
                     // Takes the first list entry that parses and skips earlier ones that do not.
-                    foreach (var idList in ((List<string>)v))
+                    foreach (var entry in ((List<string>)value))
                     {
-                        id = 0;
-
-                        result2 = int.TryParse(idList, out id);
-                        if (result2 == true)
+                        if (int.TryParse(entry, out number))
                         {
-                            return id;
+                            return number;
                         }
                     }
 
@@ -183,9 +171,9 @@ namespace calsaRen
 
                 }
                 else
-                if (v.GetType() == typeof(int))
+                if (value.GetType() == typeof(int))
                 {
-                    return (int)v;
+                    return (int)value;
                 }
             }
 
@@ -213,18 +201,18 @@ namespace calsaRen
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         StringBuilder AppendFormattedVariable(StringBuilder q, string name, string key)
         {
-            string vaux = ResourceStrings.StringTable.GetString(1214);
+            string joiner = ResourceStrings.StringTable.GetString(1214);
             // The joining word depends on whether the text already holds the first one, so the
             // first condition added gets one word and every later one the other.
-            if (q.ToString().Contains(vaux))
+            if (q.ToString().Contains(joiner))
             {
-                vaux = ResourceStrings.StringTable.GetString(1220);
+                joiner = ResourceStrings.StringTable.GetString(1220);
             }
             // Nothing, not even the joining word, is appended when the key is missing or holds an
             // empty list or another type.
             if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(string)))
             {
-                q.Append(vaux).Append(name);
+                q.Append(joiner).Append(name);
                 // A string value and a list value are written with different separators, so the
                 // two branches are not interchangeable.
                 q.Append(ResourceStrings.StringTable.GetString(1226)).Append((string)_variables[key]);
@@ -233,7 +221,7 @@ namespace calsaRen
             {
                 if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(List<string>)) && ((List<string>)_variables[key]).Count > 0)
                 {
-                    q.Append(vaux).Append(name);
+                    q.Append(joiner).Append(name);
                     q.Append(ResourceStrings.StringTable.GetString(1232)).Append(((List<string>)_variables[key])[0]);
                 }
             }
@@ -245,22 +233,22 @@ namespace calsaRen
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         StringBuilder AppendVariableValue(StringBuilder q, string key)
         {
-            string vauxtag = ResourceStrings.StringTable.GetString(1238);
-            if (q.ToString().Contains(vauxtag))
+            string joiner = ResourceStrings.StringTable.GetString(1238);
+            if (q.ToString().Contains(joiner))
             {
-                vauxtag = ResourceStrings.StringTable.GetString(1244);
+                joiner = ResourceStrings.StringTable.GetString(1244);
             }
             if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(string)))
             {
                 // Unlike AppendFormattedVariable, the key itself is written as the name.
-                q.Append(vauxtag).Append(key);
+                q.Append(joiner).Append(key);
                 q.Append(ResourceStrings.StringTable.GetString(1250)).Append((string)_variables[key]);
             }
             else
             {
                 if ((_variables.ContainsKey(key)) && (_variables[key].GetType() == typeof(List<string>)) && ((List<string>)_variables[key]).Count > 0)
                 {
-                    q.Append(vauxtag).Append(key);
+                    q.Append(joiner).Append(key);
                     q.Append(ResourceStrings.StringTable.GetString(1256)).Append(((List<string>)_variables[key])[0]);
 
                 }
@@ -270,16 +258,16 @@ namespace calsaRen
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         StringBuilder AppendListVariable(StringBuilder q, string key)
         {
-            string vaux = ResourceStrings.StringTable.GetString(1262);
-            if (q.ToString().Contains(vaux))
+            string joiner = ResourceStrings.StringTable.GetString(1262);
+            if (q.ToString().Contains(joiner))
             {
-                vaux = ResourceStrings.StringTable.GetString(1268);
+                joiner = ResourceStrings.StringTable.GetString(1268);
             }
 
             // A single string is written as one value and returns before the list handling.
             if (((_variables.ContainsKey(key))) && (_variables[key].GetType() == typeof(string)))
             {
-                q.Append(vaux).Append(key);
+                q.Append(joiner).Append(key);
                 q.Append(ResourceStrings.StringTable.GetString(1274)).Append((string)_variables[key]);
                 return q;
             }
@@ -288,16 +276,15 @@ namespace calsaRen
             {
                 // All list entries are joined, with the separator placed only between entries,
                 // never before the first.
-                q.Append(vaux).Append(key).Append(ResourceStrings.StringTable.GetString(1280));
+                q.Append(joiner).Append(key).Append(ResourceStrings.StringTable.GetString(1280));
                 var sb = new StringBuilder();
-                foreach (string idList in ((List<string>)_variables[key]))
+                foreach (string entry in ((List<string>)_variables[key]))
                 {
-                    var valfinal = idList;
                     if (sb.Length > 0)
                     {
                         sb.Append(ResourceStrings.StringTable.GetString(1286));
                     }
-                    sb.Append(valfinal);
+                    sb.Append(entry);
                 }
 
                 q.Append(sb);
