@@ -42,26 +42,17 @@ namespace calsaRen
         /// store is left null.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void RemovePrefixedVariables()
+        internal void KeepPrefixedVariables()
         {
             if (_variables != null)
             {
                 Dictionary<string, object> keptVariables = new Dictionary<string, object>();
-                Dictionary<string, object>.KeyCollection.Enumerator enumerator = _variables.Keys.GetEnumerator();
-                try
+                foreach (string variableName in _variables.Keys)
                 {
-                    while (enumerator.MoveNext())
+                    if (StartsWithText(variableName, DefaultSheetName))
                     {
-                        string variableName = enumerator.Current;
-                        if (StartsWithText(variableName, DefaultSheetName))
-                        {
-                            keptVariables.Add(variableName, _variables[variableName]);
-                        }
+                        keptVariables.Add(variableName, _variables[variableName]);
                     }
-                }
-                finally
-                {
-                    enumerator.Dispose();
                 }
                 // Replaces the whole store, so any other reference to the old dictionary still
                 // sees every entry.
@@ -84,8 +75,7 @@ namespace calsaRen
         {
             if (!SheetColumns.ContainsKey(sheetName))
             {
-                ColumnTable newTable = new ColumnTable();
-                SheetColumns.Add(sheetName, newTable);
+                SheetColumns.Add(sheetName, new ColumnTable());
             }
             ColumnTable table = SheetColumns[sheetName];
             AddStringColumn(table, values, columnName);
@@ -96,8 +86,7 @@ namespace calsaRen
         {
             if (!SheetColumns.ContainsKey(sheetName))
             {
-                ColumnTable newTable = new ColumnTable();
-                SheetColumns.Add(sheetName, newTable);
+                SheetColumns.Add(sheetName, new ColumnTable());
             }
             ColumnTable table = SheetColumns[sheetName];
             AddNumericColumn(table, values, columnName);
@@ -108,8 +97,7 @@ namespace calsaRen
         {
             if (!SheetColumns.ContainsKey(sheetName))
             {
-                ColumnTable newTable = new ColumnTable();
-                SheetColumns.Add(sheetName, newTable);
+                SheetColumns.Add(sheetName, new ColumnTable());
             }
             ColumnTable table = SheetColumns[sheetName];
             AddDateColumn(table, values, columnName);
@@ -123,9 +111,7 @@ namespace calsaRen
         private object[] BuildErrorResult(string err)
         {
             ColumnTable table = new ColumnTable();
-            string[] messages = new string[1];
-            messages[0] = err;
-            AddStringColumn(table, messages, StringTable.eHJNYN113(538));
+            AddStringColumn(table, new string[] { err }, StringTable.eHJNYN113(538));
             return (object[])GetObjects(table);
         }
 
