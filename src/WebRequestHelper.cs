@@ -24,7 +24,7 @@ namespace calsaRen {
 				// connection.
 				request.Proxy = System.Net.WebRequest.GetSystemWebProxy();
 				try {
-					System.Net.WebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
+					System.Net.WebResponse response = request.GetResponse();
 					System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());
 					try {
 						// Reads until ReadLine returns null. Peek is not used, since it returns -1
@@ -37,7 +37,7 @@ namespace calsaRen {
 					}
 					finally {
 						if (reader != null) {
-							((System.IDisposable)reader).Dispose();
+							reader.Dispose();
 						}
 					}
 				}
@@ -90,7 +90,7 @@ namespace calsaRen {
 				requestStream.Write(data, 0, data.Length);
 				System.Net.WebResponse response = null;
 				try {
-					response = (System.Net.HttpWebResponse)request.GetResponse();
+					response = request.GetResponse();
 					System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());
 					try {
 						string line;
@@ -100,7 +100,7 @@ namespace calsaRen {
 					}
 					finally {
 						if (reader != null) {
-							((System.IDisposable)reader).Dispose();
+							reader.Dispose();
 						}
 					}
 				}
@@ -167,7 +167,7 @@ namespace calsaRen {
 				AddHeaders(GetHeaders(request), headers);
 				SetProxy(request, GetSystemProxy());
 				try {
-					System.Net.WebResponse response = (System.Net.HttpWebResponse)GetWebResponse(request);
+					System.Net.WebResponse response = (System.Net.WebResponse)GetWebResponse(request);
 					System.IO.StreamReader reader = new System.IO.StreamReader((System.IO.Stream)OpenResponseStream(response));
 					try {
 						// ReadToEnd keeps the line terminators in the returned text.
@@ -239,7 +239,7 @@ namespace calsaRen {
 				System.IO.Stream requestStream = (System.IO.Stream)OpenRequestStream(postRequest);
 				WriteBytes(requestStream, data, 0, data.Length);
 				try {
-					System.Net.WebResponse response = (System.Net.HttpWebResponse)GetWebResponse(postRequest);
+					System.Net.WebResponse response = (System.Net.WebResponse)GetWebResponse(postRequest);
 					System.IO.StreamReader reader = new System.IO.StreamReader((System.IO.Stream)OpenResponseStream(response));
 					try {
 						result = (string)ReadAllText(reader);
@@ -289,7 +289,7 @@ namespace calsaRen {
 			System.IO.Stream requestStream = request.GetRequestStream();
 			requestStream.Write(data, 0, data.Length);
 			try {
-				System.Net.WebResponse response = (System.Net.HttpWebResponse)request.GetResponse();
+				System.Net.WebResponse response = request.GetResponse();
 				System.IO.StreamReader reader = new System.IO.StreamReader(response.GetResponseStream());
 				try {
 					string line;
@@ -301,7 +301,7 @@ namespace calsaRen {
 				}
 				finally {
 					if (reader != null) {
-						((System.IDisposable)reader).Dispose();
+						reader.Dispose();
 					}
 				}
 			}
@@ -523,7 +523,7 @@ namespace calsaRen {
 					}
 					finally {
 						if (reader != null) {
-							((System.IDisposable)reader).Dispose();
+							reader.Dispose();
 						}
 					}
 				}
@@ -718,7 +718,7 @@ namespace calsaRen {
 			try {
 				System.IO.Stream requestStream = (System.IO.Stream)OpenRequestStream(request);
 				WriteBytes(requestStream, data, 0, data.Length);
-				System.Net.WebResponse response = (System.Net.HttpWebResponse)GetWebResponse(request);
+				System.Net.WebResponse response = (System.Net.WebResponse)GetWebResponse(request);
 				System.IO.StreamReader reader = new System.IO.StreamReader((System.IO.Stream)OpenResponseStream(response));
 				try {
 					result = (string)ReadAllText(reader);
