@@ -508,10 +508,10 @@ namespace calsaRen
 
                 // A missing or empty heading is replaced by a generated name built from the
                 // column's position letters. Column index 0 gives "A" after the prefix.
-                string e = csv[r][0];
-                if (containsPropertyNames && e != null && !string.IsNullOrEmpty(e))
+                string heading = csv[r][0];
+                if (containsPropertyNames && heading != null && !string.IsNullOrEmpty(heading))
                 {
-                    ColumnNames.Add(numDbIndex, e.ToString().Trim());
+                    ColumnNames.Add(numDbIndex, heading.Trim());
                 }
                 else
                 {
@@ -655,10 +655,10 @@ namespace calsaRen
                         rowCount = t_col.Length;
                 }
 
-                string e = csv[r][0];
-                if (containsPropertyNames && e != null && !string.IsNullOrEmpty(e))
+                string heading = csv[r][0];
+                if (containsPropertyNames && heading != null && !string.IsNullOrEmpty(heading))
                 {
-                    ColumnNames.Add(numDbIndex, e.ToString().Trim());
+                    ColumnNames.Add(numDbIndex, heading.Trim());
                 }
                 else
                 {
@@ -2038,10 +2038,10 @@ namespace calsaRen
                             rowCount = t_col.Length;
                     }
 
-                    string e = csv[r][0];
-                    if (containsPropertyNames && e != null && !string.IsNullOrEmpty(e))
+                    string heading = csv[r][0];
+                    if (containsPropertyNames && heading != null && !string.IsNullOrEmpty(heading))
                     {
-                        ColumnNames.Add(numDbIndex, e.ToString().Trim());
+                        ColumnNames.Add(numDbIndex, heading.Trim());
                     }
                     else
                     {
