@@ -65,8 +65,7 @@ namespace calsaRen
                 double number;
                 // Parsing uses the current culture, so a decimal comma or point is read by the
                 // machine's locale settings.
-                bool parsed = double.TryParse(text, out number);
-                if (parsed)
+                if (double.TryParse(text, out number))
                 {
                     if (builder.Length > 0)
                     {
@@ -85,8 +84,7 @@ namespace calsaRen
                 // An empty list throws on this index instead of being ignored.
                 string firstText = ((List<string>)_variables[key])[0];
                 double firstNumber;
-                bool firstParsed = double.TryParse(firstText, out firstNumber);
-                if (firstParsed)
+                if (double.TryParse(firstText, out firstNumber))
                 {
                     if (builder.Length > 0)
                     {
@@ -108,9 +106,9 @@ namespace calsaRen
         {
             if (_variables.ContainsKey(key) && _variables[key].GetType() == typeof(string))
             {
-                int number; string text = (string)_variables[key];
-                bool parsed = int.TryParse(text, out number);
-                if (parsed)
+                int number;
+                string text = (string)_variables[key];
+                if (int.TryParse(text, out number))
                 {
                     if (builder.Length > 0)
                     {
@@ -128,8 +126,7 @@ namespace calsaRen
                 int firstNumber;
                 // An empty list throws on this index.
                 string text = ((List<string>)_variables[key])[0];
-                bool parsed = int.TryParse(text, out firstNumber);
-                if (parsed)
+                if (int.TryParse(text, out firstNumber))
                 {
                     if (builder.Length > 0)
                     {
