@@ -27,10 +27,10 @@ namespace calsaRen
             }
 
             Label = GetVariableText(StringTable.Get(5232));
-            // If no label is set, or the label has a certain value, the first quoted value is used
-            // instead.
+            // If no label is set, or the label has a certain value, the first stored account's
+            // label is used instead.
             if (IsEmptyText(Label) || Label == StringTable.Get(5250))
-                Label = FirstQuotedValue();
+                Label = FirstAccountLabel();
 
             AccessId = GetValueByKey(Label);
             SecretKey = GetValueByKey(Label + StringTable.Get(5256));

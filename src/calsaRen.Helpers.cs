@@ -246,7 +246,7 @@ namespace calsaRen
         /// nothing is stored.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        internal static string FirstQuotedValue()
+        internal static string FirstAccountLabel()
         {
             var settings = System.Configuration.ConfigurationManager.AppSettings;
             if (settings.Count == 0)
