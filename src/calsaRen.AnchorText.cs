@@ -140,7 +140,7 @@ namespace calsaRen
                 {
                     var pageTable = new ColumnTable();
 
-                    PollWithTimeout();
+                    WaitForRequestInterval();
 
                     var response = SendRequest(requestUrl, pageQuery, post, headers);
 

@@ -48,28 +48,27 @@ namespace calsaRen
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void PollWithTimeout()
+        private void WaitForRequestInterval()
         {
             // The default wait is 10000 ms. When the account-type check below passes, it drops to
             // 5 ms.
-            int timeout = 10000;
+            int interval = 10000;
             if (IsSameText(AccountType, ResourceStrings.StringTable.eHJNYN113(22388)))
             {
-                timeout = 5;
+                interval = 5;
             }
-            // Elapsed stays a double until it is known to be below the timeout, since the time
+            // Elapsed stays a double until it is known to be below the interval, since the time
             // since DateTime.MinValue on the first call does not fit in an int.
-            TimeSpan timeSpan = DateTime.Now - this.LastUpdated;
-            double elapsed = timeSpan.TotalMilliseconds;
-            // Only the remainder of the interval is slept. For example, with a 10000 ms timeout
+            double elapsed = (DateTime.Now - this.LastUpdated).TotalMilliseconds;
+            // Only the remainder of the interval is slept. For example, with a 10000 ms interval
             // and 4000 ms elapsed, the thread sleeps 6000 ms. If elapsed has already reached the
-            // timeout, there is no sleep.
-            if (elapsed < timeout)
+            // interval, there is no sleep.
+            if (elapsed < interval)
             {
-                timeout -= (int)elapsed;
+                interval -= (int)elapsed;
                 // This blocks the calling thread. On the UI thread the spreadsheet stops
                 // responding for the whole wait.
-                Thread.Sleep(timeout);
+                Thread.Sleep(interval);
             }
             // The time is stamped after the wait, so the next call measures from the end of this
             // one.

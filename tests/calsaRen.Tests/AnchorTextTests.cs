@@ -170,14 +170,14 @@ namespace calsaRen.Tests
         }
 
         [Fact]
-        public void PollSleepsOnlyWhatIsLeftOfTheInterval()
+        public void RequestWaitSleepsOnlyWhatIsLeftOfTheInterval()
         {
             // Without the short-wait account type the interval is 10 s, and 9.7 s of it are gone.
             var addin = new AddIn();
             typeof(AddIn).GetField("LastUpdated", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(addin, DateTime.Now.AddMilliseconds(-9700));
-            var poll = Task.Run(() => typeof(AddIn).GetMethod("PollWithTimeout", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addin, null));
+            var wait = Task.Run(() => typeof(AddIn).GetMethod("WaitForRequestInterval", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addin, null));
 
-            Assert.True(poll.Wait(3000));
+            Assert.True(wait.Wait(3000));
         }
     }
 }
