@@ -509,7 +509,7 @@ namespace calsaRen
                 // A missing or empty heading is replaced by a generated name built from the
                 // column's position letters. Column index 0 gives "A" after the prefix.
                 string heading = csv[r][0];
-                if (containsPropertyNames && heading != null && !string.IsNullOrEmpty(heading))
+                if (containsPropertyNames && !string.IsNullOrEmpty(heading))
                 {
                     ColumnNames.Add(numDbIndex, heading.Trim());
                 }
@@ -656,7 +656,7 @@ namespace calsaRen
                 }
 
                 string heading = csv[r][0];
-                if (containsPropertyNames && heading != null && !string.IsNullOrEmpty(heading))
+                if (containsPropertyNames && !string.IsNullOrEmpty(heading))
                 {
                     ColumnNames.Add(numDbIndex, heading.Trim());
                 }
@@ -2039,7 +2039,7 @@ namespace calsaRen
                     }
 
                     string heading = csv[r][0];
-                    if (containsPropertyNames && heading != null && !string.IsNullOrEmpty(heading))
+                    if (containsPropertyNames && !string.IsNullOrEmpty(heading))
                     {
                         ColumnNames.Add(numDbIndex, heading.Trim());
                     }
